@@ -1,0 +1,58 @@
+using UnityEngine;
+using System.Collections.Generic;
+public class ExplosionNodePooler : SingletonMonoBehaviour<ExplosionNodePooler> {
+
+
+	public int pooled = 0;
+	List<ExplosionNode> poolList = new List<ExplosionNode>();
+
+
+	/// <summary>
+	/// Same reuse rules as ExplodeStarterPooler.New, keyed on position, but with no pre-filled
+	/// entries, so the first calls always instantiate.
+	/// </summary>
+	public GameObject New( Vector2 blockPosition ){
+		bool isNew = true;
+		
+		
+		foreach( var value in poolList ){
+			
+			if( value.gameObject.activeSelf == false ){
+				value.gameObject.SetActive(true);
+				
+				return value.gameObject;
+			}else if( (int)value.position.x == (int)blockPosition.x && (int)value.position.y == (int)blockPosition.y ){
+				return null;
+			}
+		}
+		
+
+		if(isNew){
+			var obj = ( GameObject )Instantiate(Resources.Load("Prefab/ExplosionNode" ) );
+			if( obj != null ){
+				poolList.Add( obj.GetComponent<ExplosionNode>() );
+				pooled = poolList.Count;
+
+				return obj;
+				
+			}
+		}
+		
+		return null;
+	}
+	
+	public void Delete( GameObject obj ){
+		
+		if( obj != null ){
+
+			obj.SetActive(false);
+			// Resetting the position to (-1,-1) keeps parked nodes from matching real cells.
+			obj.GetComponent<ExplosionNode>().position.x = -1;
+			obj.GetComponent<ExplosionNode>().position.y = -1;
+			obj.transform.parent = this.transform;
+
+		}
+		
+	}
+	
+}
