@@ -69,7 +69,7 @@ public class OmotePlugin : MonoBehaviour
 		AndroidJavaObject javaPromise = getJavaClass ().CallStatic<AndroidJavaObject>("showAd", activity, type, position ,showId, sizeType);
 		return new AdViewPromise (javaPromise);
 	}
-	public static AdViewPromise ShowAdAutoSize(string type, string position, int showId, int sizeType)
+	public static AdViewPromise ShowAdAutoSize(string type, string position, int showId = 1, int sizeType = 1)
 	{
 		AndroidJavaObject activity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer").GetStatic< AndroidJavaObject >("currentActivity");
 		AndroidJavaObject javaPromise = getJavaClass ().CallStatic<AndroidJavaObject>("showAdAutoSize", activity, type, position ,showId, sizeType);

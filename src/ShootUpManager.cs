@@ -705,7 +705,7 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 	}
 
 
-	public void ChangeNumOfLoadedBullets( int value, int type ){
+	public void ChangeNumOfLoadedBullets( int value, int type = 1 ){
 		if (type == 0) {
 			numOfLoadedBullets = numOfLoadedBullets + value;
 		} else if (type == 1) {

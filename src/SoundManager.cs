@@ -11,6 +11,23 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     private AudioSource LoopSESources = null;
     public int nowBGMID = -1;
 
+    // Numbers of the sound files ("Sound/shootup_bgm" + id, "Sound/shootup_se" + id); 0 and 1 are
+    // the menu and battle BGM that ShootUpMainMenu and ShootUpManager start.
+    public enum BGM
+    {
+        RESULT = 2,
+    }
+
+    public static class BGM_KIND
+    {
+        public const int TITLE = 3;
+    }
+
+    public enum SE
+    {
+        EXP_UP = 8,
+    }
+
     private eStat[] SEStat = new eStat[5];
     private enum eStat
     {

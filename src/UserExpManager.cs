@@ -76,6 +76,7 @@ public class UserExpManager {
 					yield return true;
 				}
             }
+            LoadingRate = 10.0f;
         }
     }
 
