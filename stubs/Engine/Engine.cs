@@ -31,10 +31,33 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 
+		/// <summary>A fresh player: no objects, prefabs or coroutines, time and randomness from the start.</summary>
+		public static void Reset()
+		{
+			foreach (GameObject go in objects.ToArray()) DestroyNow(go);
+			objects.Clear();
+			prefabs.Clear();
+			coroutines.Clear();
+			destroyQueue.Clear();
+			pendingLevel = null;
+			frameCount = 0;
+			time = realtime = 0;
+			Time.timeScale = 1;
+			Random.seed = 1;
+			Input.EndFrame();
+			PlayerPrefs.Forget();
+		}
+
 		internal static GameObject[] Live()
 		{
 			objects.RemoveAll(g => g.destroyed);
 			return objects.Where(g => !g.isPrefab).ToArray();
+		}
+
+		/// <summary>Every live component of that type in the scene (of one object when given), active or not, oldest first.</summary>
+		public static List<T> All<T>(GameObject of = null) where T : Component
+		{
+			return (of == null ? Live() : new[] { of }).SelectMany(g => g.components.OfType<T>()).Where(c => !c.destroyed).ToList();
 		}
 
 		/// <summary>Runs the builder with Awake held back, as Unity deserialises a whole scene before waking it.</summary>
@@ -223,7 +246,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 
 		/// <summary>Calls a method by name on a component as Unity's messages do; true when it had one.</summary>
-		internal static bool Invoke(Component target, string name, object value, bool noArg)
+		public static bool Invoke(Component target, string name, object value, bool noArg)
 		{
 			if (Find(target.GetType(), name).Length == 0) return false;
 			Call(target, name, value, noArg);

@@ -89,6 +89,8 @@ namespace UnityEngine
 			}
 		}
 
+		internal static void Forget() { values = null; }
+
 		public static void SetString(string key, string value) { Values[key] = "s" + value; }
 
 		public static void SetInt(string key, int value) { Values[key] = "i" + value; }

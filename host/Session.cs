@@ -1,0 +1,140 @@
+// The host plays Unity's part: it starts the server stand-in, builds each scene the game loads, runs the
+// frames and turns typed commands into taps, typing, touches, keys and waits.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using ShootUpServer;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public sealed class Session : IDisposable
+{
+	public static string ServerUrl = "";
+
+	readonly GameServer server;
+	public readonly List<string> Log = new List<string>();
+	public Action<string> Echo;
+
+	public Session(string deviceDir = "device", string serverDir = "server-data", bool maintenance = false, bool offline = false, bool rooted = false)
+	{
+		Engine.Reset();
+		Engine.LogSink = line => { Log.Add(line); Echo?.Invoke(line); };
+		Engine.SceneBuilder = name => { UnityEngine.Debug.Log("== scene " + name); Scenes.Build(name); };
+		Application.persistentDataFolder = System.IO.Path.GetFullPath(deviceDir);
+		Application.networkUp = !offline;
+		AndroidJavaObject.rooted = rooted;
+		ServerUrl = "";
+		if (!offline)
+		{
+			server = new GameServer(System.IO.Path.GetFullPath(serverDir), maintenance);
+			ServerUrl = server.Start(0);
+		}
+		Engine.Build(Scenes.RegisterPrefabs);
+		Engine.LoadScene("SplashScene");
+		Engine.Frame();
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		server?.Dispose();
+	}
+
+	/// <summary>Runs one command; answers the lines it logged (show's output among them).</summary>
+	public string Do(string line)
+	{
+		int from = Log.Count;
+		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length > 0) Run(words, line.Trim());
+		return string.Join("\n", Log.Skip(from));
+	}
+
+	void Print(string text) { Engine.LogSink(text); }
+
+	void Run(string[] w, string line)
+	{
+		switch (w[0])
+		{
+			case "tap":
+				GameObject tapped = Target(w.Length > 1 ? w[1] : "");
+				if (tapped == null) return;
+				if (w.Length > 2) CallMethod(tapped, w[2]);
+				else Click(tapped);
+				Engine.Frame();
+				break;
+			case "type":
+				GameObject field = Target(w.Length > 1 ? w[1] : "");
+				UIInput input = field == null ? null : field.GetComponent<UIInput>();
+				if (field != null && input == null) Print("? " + w[1] + " has no UIInput");
+				if (input == null) return;
+				int start = line.IndexOf(w[1], line.IndexOf(' ')) + w[1].Length;
+				input.value = line.Substring(start).Trim();
+				Engine.Frame();
+				break;
+			case "touch":
+				Vector3 point;
+				if (w.Length > 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)) point = new Vector3(x, float.Parse(w[2], CultureInfo.InvariantCulture), 0);
+				else
+				{
+					GameObject touched = Target(w.Length > 1 ? w[1] : "");
+					if (touched == null) return;
+					point = Camera.main == null ? new Vector3(Screen.width / 2, Screen.height / 2, 0) : Camera.main.WorldToScreenPoint(touched.transform.position);
+				}
+				Input.Touch(point);
+				Engine.Frame();
+				break;
+			case "key":
+				if (w.Length < 2 || w[1] != "escape") { Print("? key escape"); return; }
+				Input.PressKey(KeyCode.Escape);
+				Engine.Frame();
+				break;
+			case "wait":
+				float seconds = w.Length > 1 ? float.Parse(w[1], CultureInfo.InvariantCulture) : 1;
+				for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds * 60)); i++) Engine.Frame();
+				break;
+			case "show":
+				Print("scene " + Application.loadedLevelName);
+				foreach (UILabel label in Labels()) Print(Path(label.transform) + " = " + label.text.Replace("\n", "\\n"));
+				break;
+			default:
+				Print("? commands: tap <name or path> [Method] | type <name or path> <text> | touch <name or path> | touch <x> <y> | key escape | wait <seconds> | show | quit");
+				break;
+		}
+	}
+
+	static IEnumerable<UILabel> Labels()
+	{
+		return Engine.All<UILabel>().Where(l => l.gameObject.activeInHierarchy && l.enabled);
+	}
+
+	/// <summary>The active object whose path is that, ends with "/" + that, or whose name is that; the newest when several.</summary>
+	GameObject Target(string nameOrPath)
+	{
+		GameObject found = Engine.All<Transform>()
+			.Where(t => t.gameObject.activeInHierarchy && (Path(t) == nameOrPath || Path(t).EndsWith("/" + nameOrPath) || t.gameObject.name == nameOrPath))
+			.Select(t => t.gameObject).LastOrDefault();
+		if (found == null) Print("? no active object " + nameOrPath);
+		return found;
+	}
+
+	static string Path(Transform t) { return t.parent == null ? t.gameObject.name : Path(t.parent) + "/" + t.gameObject.name; }
+
+	/// <summary>An NGUI click: press, release, then OnClick to the object.</summary>
+	void Click(GameObject go)
+	{
+		bool answered = false;
+		foreach (MonoBehaviour mb in Engine.All<MonoBehaviour>(go)) Engine.Invoke(mb, "OnPress", true, false);
+		foreach (MonoBehaviour mb in Engine.All<MonoBehaviour>(go)) Engine.Invoke(mb, "OnPress", false, false);
+		foreach (MonoBehaviour mb in Engine.All<MonoBehaviour>(go)) answered |= Engine.Invoke(mb, "OnClick", null, true);
+		if (!answered) Print("? nothing on " + go.name + " answers a click");
+	}
+
+	/// <summary>Calls the method on the component of the object that has it, as a button's onClick delegate would.</summary>
+	void CallMethod(GameObject go, string method)
+	{
+		foreach (MonoBehaviour mb in Engine.All<MonoBehaviour>(go))
+			if (new EventDelegate(mb, method).Execute()) return;
+		Print("? no " + method + " on " + go.name);
+	}
+}
