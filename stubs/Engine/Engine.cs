@@ -355,14 +355,24 @@ namespace UnityEngine
 			if (v is Array a)
 			{
 				Array na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map), i);
+				for (int i = 0; i < a.Length; i++)
+				{
+					object item = CopyValue(a.GetValue(i), map);
+					if (item == Skip) return Skip;
+					na.SetValue(item, i);
+				}
 				return na;
 			}
 			Type type = v.GetType();
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList list = (IList)Activator.CreateInstance(type);
-				foreach (object item in (IList)v) list.Add(CopyValue(item, map));
+				foreach (object item in (IList)v)
+				{
+					object copy = CopyValue(item, map);
+					if (copy == Skip) return Skip;
+					list.Add(copy);
+				}
 				return list;
 			}
 			if (type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null && !(v is IEnumerable) && !(v is Delegate))
