@@ -96,6 +96,7 @@ public sealed class Session : IDisposable
 			case "show":
 				Print("scene " + Application.loadedLevelName);
 				foreach (UILabel label in Labels()) Print(Path(label.transform) + " = " + label.text.Replace("\n", "\\n"));
+				foreach (UIProgressBar bar in Engine.All<UIProgressBar>().Where(b => b.gameObject.activeInHierarchy)) Print(Path(bar.transform) + " = [" + bar.value.ToString("0.00", CultureInfo.InvariantCulture) + "]");
 				break;
 			default:
 				Print("? commands: tap <name or path> [Method] | type <name or path> <text> | touch <name or path> | touch <x> <y> | key escape | wait <seconds> | show | quit");
