@@ -48,12 +48,17 @@ public static class Make
 		return b;
 	}
 
-	/// <summary>A button whose onClick runs method on target, with its arguments.</summary>
+	/// <summary>A button whose onClick runs method on target.</summary>
 	public static GameObject Button(GameObject parent, string name, MonoBehaviour target, string method)
 	{
-		GameObject b = Obj(name, parent);
-		b.Add<UIButton>(u => u.onClick.Add(new EventDelegate(target, method)));
-		return b;
+		return Click(Obj(name, parent), target, method);
+	}
+
+	/// <summary>Makes the object a button whose onClick runs method on target.</summary>
+	public static GameObject Click(GameObject go, MonoBehaviour target, string method)
+	{
+		go.Add<UIButton>(u => u.onClick.Add(new EventDelegate(target, method)));
+		return go;
 	}
 
 	/// <summary>The main camera with the fade that ScreenManager draws.</summary>
