@@ -55,6 +55,7 @@ public static partial class Scenes
 		GameObject manager = Make.Obj("MenuManager", root);
 		panels = Make.Obj("Panels", manager);
 		GameObject dialog = Make.Obj("FinishDialog", panels, false);
+		Make.Label(dialog, "Label", "Quit the game?");
 		GameObject yes = Make.Obj("Yes_Btn", dialog);
 		Make.Click(yes, yes.Add<Yes_Btn>(), "QuitGame");
 		GameObject no = Make.Obj("No_Btn", dialog);
@@ -113,7 +114,9 @@ public static partial class Scenes
 		Make.MainCamera();
 		GameObject root = Make.Obj("UI Root");
 		root.Add<UIRoot>();
+		Make.Label(root, "Label", "Under maintenance");
 		GameObject dialog = Make.Obj("quitDialog", root, false);
+		Make.Label(dialog, "Label", "Quit the game?");
 		Make.Obj("MaintenanceMode", root).Add<MaintenanceMode>(m => m.quitDialog = dialog);
 		GameObject yes = Make.Obj("Yes_Btn", dialog);
 		Make.Click(yes, yes.Add<Yes_Btn>(), "QuitGame");

@@ -24,8 +24,15 @@ public sealed class Session : IDisposable
 		Application.persistentDataFolder = System.IO.Path.GetFullPath(deviceDir);
 		Application.networkUp = !offline;
 		AndroidJavaObject.rooted = rooted;
-		ServerUrl = "";
-		if (!offline)
+		if (offline)
+		{
+			// A loopback port that nothing listens on: every request is refused, as with no network.
+			System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			free.Start();
+			ServerUrl = "http://127.0.0.1:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+		}
+		else
 		{
 			server = new GameServer(System.IO.Path.GetFullPath(serverDir), maintenance);
 			ServerUrl = server.Start(0);

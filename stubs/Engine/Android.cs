@@ -93,7 +93,7 @@ namespace UnityEngine
 						.Select(f => f.Key + "=" + (f.Value is AndroidJavaObject o ? o.fields["path"] : f.Value))));
 					return null;
 			}
-			Debug.Log("Android " + className + "." + method + "(" + string.Join(", ", args.Select(a => a is AndroidJavaObject o ? o.className : a)) + ")");
+			Debug.Log("Android plug-in: " + (className.EndsWith("$Promise") ? "promise." : "") + method + "(" + string.Join(", ", args.Select(a => a is AndroidJavaObject o ? o.className : a)) + ")");
 			return method.StartsWith("show") ? new AndroidJavaObject(className + "$Promise") : null;
 		}
 
