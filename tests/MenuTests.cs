@@ -8,20 +8,13 @@ public class MenuTests
 {
 	readonly string server = Play.Folder();
 
-	/// <summary>A newly registered user's first MenuScene, as InitScene leaves it.</summary>
+	/// <summary>A user registered by typed commands, on the home panel of the MenuScene.</summary>
 	internal Session Menu()
 	{
 		Session s = Play.Start(server: server);
-		InitManager init = null;
-		Engine.Build(() =>
-		{
-			Make.UserDataObject();
-			ShootUpUserData.Instance.setUserName("tester");
-			init = Make.Obj("init").Add<InitManager>(i => { i.InitLoadMode = true; i.FirstLoginMode = true; i.InitUserMode = true; });
-		});
-		for (int i = 0; i < 600 && !init.isInited; i++) Engine.Frame();
-		Engine.LoadScene("MenuScene");
-		s.Do("wait 1");
+		foreach (string command in new[] { "touch 10 10", "wait 2", "type userNameInput tester", "tap Submit", "wait 3", "tap Start", "wait 3" })
+			s.Do(command);
+		Assert.Equal("MenuScene", Application.loadedLevelName);
 		return s;
 	}
 
