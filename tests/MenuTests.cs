@@ -147,4 +147,178 @@ public class MenuTests
 			Assert.Null(GameObject.Find("UI Root/FinishDialog"));
 		}
 	}
+
+	static ItemCard Node(string panel, string name) { return GameObject.Find("UI Root/Panels/" + panel + "/cardListView/" + name).GetComponent<ItemCard>(); }
+
+	static string Sprite(string button) { return GameObject.Find("UI Root/Panels/card_main/" + button).GetComponent<UISprite>().spriteName; }
+
+	[Fact]
+	public void TheCardListSortsItsNodesGreysTheActiveSortAndOpensTheDetail()
+	{
+		using (Session s = Menu())
+		{
+			CardManager.GetInstanse().AddCard(1030010, true);
+			CardManager.GetInstanse().AddCard(1010041, true);
+			s.Do("tap btn_card");
+			Assert.Equal(1030010, Node("card_main", "000000").cardId);
+			Assert.Equal("btn_ye btn_bk btn_bk", Sprite("sortRaretyButton") + " " + Sprite("sortLevelButton") + " " + Sprite("sortIDButton"));
+			s.Do("tap sortLevelButton");
+			Assert.Equal(1010041, Node("card_main", "000000").cardId);
+			s.Do("tap sortIDButton");
+			Assert.Equal(1030010, Node("card_main", "000004").cardId);
+			Assert.Equal("btn_bk btn_bk btn_ye", Sprite("sortRaretyButton") + " " + Sprite("sortLevelButton") + " " + Sprite("sortIDButton"));
+			Assert.False(GameObject.Find("UI Root/Panels/card_main/sortIDButton").GetComponent<UIButton>().enabled);
+			s.Do("wait 1");
+			s.Do("tap card_main/cardListView/000001");
+			ItemCard shown = GameObject.Find("UI Root/Panels/card_detail/tweenObject/CardNode(Clone)").GetComponent<ItemCard>();
+			Assert.Equal("弾数アップ 開始時の弾数が10%増える 1", shown.nameLabel.text + " " + shown.textLabel.text + " " + shown.level);
+			Assert.Equal(2, shown.levelStars.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+		}
+	}
+
+	/// <summary>A deck the server stand-in keeps for the user.</summary>
+	string SavedDeck(int id)
+	{
+		using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(server, "users.json"))))
+		{
+			JsonElement deck = doc.RootElement.EnumerateObject().First().Value.GetProperty("Decks").GetProperty(id.ToString());
+			return deck.GetProperty("card_type_id1") + " " + deck.GetProperty("card_type_id2") + " " + deck.GetProperty("card_type_id3");
+		}
+	}
+
+	[Fact]
+	public void ADeckIsBoughtWithCoinsThenFilledUnsetAndSaved()
+	{
+		using (Session s = Menu())
+		{
+			s.Do("tap btn_card");
+			s.Do("wait 1");
+			s.Do("tap card_main/btn_deck");
+			Assert.Contains("コインが足りない", s.Do("tap deck_1_btn") + s.Do("show"));
+			User.setCoin(1000);
+			s.Do("tap deck_1_btn");
+			Assert.Equal(1, User.getIsOpenDeck1());
+			Assert.Equal(0, User.getCoin());
+			s.Do("tap deck_1_btn");
+			foreach (string node in new[] { "000000", "000001", "000001" }) s.Do("tap card_select/cardListView/" + node);
+			s.Do("tap btn_save");
+			Assert.Null(User.LoadDeck(0));
+			s.Do("tap slot0");
+			s.Do("tap card_select/cardListView/000002");
+			s.Do("tap card_select/cardListView/000000");
+			string slots = string.Join(" ", new[] { "slot0", "slot1", "slot2" }.Select(n => GameObject.Find("UI Root/Panels/card_select/slots/" + n).GetComponent<ItemCard>().cardData.cardType));
+			Assert.Equal("101035 101040 101004", slots);
+			s.Do("tap btn_save");
+			Assert.Equal(slots, string.Join(" ", User.LoadDeck(0).Select(c => c.cardType)));
+			Assert.Equal(slots, SavedDeck(0));
+			Assert.Contains("card_deck/deck1/card1/nameLabel", s.Do("wait 1") + s.Do("show"));
+		}
+	}
+
+	[Fact]
+	public void ASavedDeckChosenOnGameReadyLocksItsCardsForTheRunAndThenCoolsDown()
+	{
+		using (Session s = Menu())
+		{
+			User.setIsOpenDeck1(1);
+			User.SaveDeck(0, new[] { 101040, 101004, 101035 });
+			s.Do("tap btn_play");
+			s.Do("wait 1");
+			s.Do("tap game_pr/btn_deck");
+			Assert.Equal("使うデッキを選択しよう！", GameObject.Find("UI Root/Panels/card_deck/HintLabel").GetComponent<UILabel>().text);
+			s.Do("tap deck_1_btn");
+			s.Do("wait 1");
+			ItemCard[] cards = GameReadyPanel.Instance.cards;
+			Assert.Equal("101040 101004 101035", string.Join(" ", cards.Select(c => c.cardData.cardType)));
+			Assert.True(cards.All(c => c.isDeckLock));
+			Assert.Null(GameObject.Find("UI Root/Panels/game_pr/shuffle"));
+			s.Do("tap btn_start");
+			s.Do("wait 2");
+			Assert.NotEqual(0, User.GetLastUseTime_Deck0());
+			Engine.LoadScene("MenuScene");
+			s.Do("wait 1");
+			s.Do("tap btn_play");
+			s.Do("wait 1");
+			s.Do("tap game_pr/btn_deck");
+			Assert.Contains("card_deck/deck1/UseDeck0_count = デッキ再使用可能まで 29 :", s.Do("wait 1") + s.Do("show"));
+			s.Do("tap deck_1_btn");
+			Assert.False(GameReadyPanel.Instance.cards[0].isDeckLock);
+		}
+	}
+
+	static PlaneSelectPanel Planes { get { return PlaneSelectPanel.Instance; } }
+
+	[Fact]
+	public void AnAirframeUnlocksOnlyWhenItsConditionIsMetAndOnlyAnOwnedOneIsSaved()
+	{
+		using (Session s = Menu())
+		{
+			s.Do("tap btn_plane");
+			s.Do("wait 1");
+			Assert.Contains("nowPlaneNameLabel = スタンダード", s.Do("show"));
+			s.Do("tap rightButton");
+			string locked = s.Do("wait 1") + s.Do("show");
+			Assert.Contains("openButtonLabel = 3000 コイン消費", locked);
+			Assert.Contains("nowPlaneEffectLabel = 獲得コインが120%になる", locked);
+			Assert.False(Planes.openButton.isEnabled);
+			s.Do("tap openButton");
+			Assert.Contains("まだ機体が解放されてない", s.Do("tap airplane_select/btn_save") + s.Do("show"));
+			Assert.Equal(1, User.getAirPlaneType());
+			s.Do("tap rightButton");
+			s.Do("wait 1");
+			Assert.Contains("openButtonLabel = Lv 5 到達", s.Do("show"));
+			Assert.False(Planes.openButton.isEnabled);
+			User.setLevel(5, true);
+			User.setCoin(3000);
+			s.Do("tap leftButton");
+			s.Do("wait 1");
+			s.Do("tap rightButton");
+			s.Do("wait 1");
+			Assert.True(Planes.openButton.isEnabled);
+			s.Do("tap leftButton");
+			s.Do("wait 1");
+			Assert.True(Planes.openButton.isEnabled);
+			s.Do("tap openButton");
+			Assert.Equal(0, User.getCoin());
+			Assert.True(PlaneManager.GetInstance().isHavePlane(2));
+			s.Do("tap airplane_select/btn_save");
+			Assert.Equal(2, User.getAirPlaneType());
+			Assert.Equal(2, GameConfigObject.Instance.planeData.airFrameId);
+			Assert.Equal(2, Saved("airframe"));
+		}
+	}
+
+	[Fact]
+	public void SettingsFollowTheSignInStateAndOpenTheLinksWithTheAppVersion()
+	{
+		using (Session s = Menu())
+		{
+			s.Do("tap btn_config");
+			Assert.NotNull(GameObject.Find("UI Root/Config_Dialog/google_Btn"));
+			Assert.Null(GameObject.Find("UI Root/Config_Dialog/trophy_Btn"));
+			s.Do("tap google_Btn");
+			s.Do("wait 2");
+			Assert.Null(GameObject.Find("UI Root/Config_Dialog/google_Btn"));
+			Assert.Contains("show achievements", s.Do("tap trophy_Btn"));
+			Assert.Contains("OpenURL https://", s.Do("tap btn_info"));
+			Assert.Contains("&entry_appli=1.0.0", s.Do("tap btn_question"));
+			s.Do("tap btn_option");
+			Assert.NotNull(GameObject.Find("OptionDialog"));
+		}
+	}
+
+	[Fact]
+	public void LogOutClearsTheSavedUserAndTheTitleStartsANewOne()
+	{
+		using (Session s = Menu())
+		{
+			s.Do("tap btn_config");
+			s.Do("tap btn_logout");
+			Assert.Contains("== scene TitleScene", s.Do("tap rogout/btn_yes"));
+			Assert.Equal("", User.getDisplay_id());
+			Assert.Equal("", User.getUserName());
+			Assert.Contains("title_1/userIDLabel", s.Do("wait 2") + s.Do("show"));
+		}
+	}
 }
+
