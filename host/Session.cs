@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using ShootUpServer;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -19,6 +20,7 @@ public sealed class Session : IDisposable
 	public Session(string deviceDir = "device", string serverDir = "server-data", bool maintenance = false, bool offline = false, bool rooted = false)
 	{
 		Engine.Reset();
+		FreshStatics();
 		Engine.LogSink = line => { Log.Add(line); Echo?.Invoke(line); };
 		Engine.SceneBuilder = name => { UnityEngine.Debug.Log("== scene " + name); Scenes.Build(name); };
 		Application.persistentDataFolder = System.IO.Path.GetFullPath(deviceDir);
@@ -40,6 +42,29 @@ public sealed class Session : IDisposable
 		Engine.Build(Scenes.RegisterPrefabs);
 		Engine.LoadScene("SplashScene");
 		Engine.Frame();
+	}
+
+	static Dictionary<FieldInfo, object> firstValues;
+
+	/// <summary>A new start of the app: the game's static fields hold their first values again.</summary>
+	static void FreshStatics()
+	{
+		if (firstValues == null)
+		{
+			firstValues = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(InitManager).Assembly.GetTypes())
+				if (!t.ContainsGenericParameters && !t.Name.Contains('<'))
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly) firstValues[f] = Copy(f.GetValue(null));
+		}
+		foreach (KeyValuePair<FieldInfo, object> first in firstValues) first.Key.SetValue(null, Copy(first.Value));
+	}
+
+	static object Copy(object v)
+	{
+		if (v is Array a) return a.Clone();
+		if (v is System.Collections.IList || v is System.Collections.IDictionary) return Activator.CreateInstance(v.GetType(), v);
+		return v;
 	}
 
 	public void Dispose()

@@ -12,4 +12,14 @@ static class Play
 	{
 		return new Session(device ?? Folder(), server ?? Folder(), maintenance, offline, rooted);
 	}
+
+	/// <summary>From the splash, a new user of that name through title_1; answers what the last wait logged.</summary>
+	public static string Register(Session s, string name)
+	{
+		s.Do("touch 1 1");
+		s.Do("wait 2");
+		s.Do("type title_1/userNameInput " + name);
+		s.Do("tap title_1/Submit");
+		return s.Do("wait 2");
+	}
 }
