@@ -321,9 +321,6 @@ public class ShootUpUserData : SingletonMonoBehaviour<ShootUpUserData> {
 				if(coin == int.MinValue){
 					getCoin();
 				}
-				if(Math.Sign(coins) == 1 ){
-			 		setTotalCoin(coins);
-				}
 				if(isOveride){
 					coin = coins;
 				}else{
