@@ -138,6 +138,25 @@ public class ResultTests
 	}
 
 	[Fact]
+	public void WhenNoCardOfTheLevelsRarityCanRiseTheRewardIsCoins()
+	{
+		using (Session s = AfterRun(100, "", 0, (u, c) =>
+		{
+			CardManager.GetInstanse().haveCards.Clear();
+			foreach (CardManager.CardTypeData t in CardManager.cardTypeList.Where(t => t.rarity == 1))
+				CardManager.GetInstanse().AddCard(CardManager.testcardlist.Where(d => d.cardType == t.cardType).Max(d => d.cardid));
+		}))
+		{
+			s.Do("tap NextButton");
+			s.Do("wait 2.5");
+			s.Do("tap CloseButton");
+			Assert.Contains("result_text/Label_Object = 200 COIN", s.Do("wait 0.5") + s.Do("show"));
+			Assert.DoesNotContain("CardNode", s.Do("show"));
+			Assert.Equal((200, 200), (ShootUpUserData.Instance.getCoin(), ShootUpUserData.Instance.getTotalCoin()));
+		}
+	}
+
+	[Fact]
 	public void AtTheTopLevelTheBarStopsFullWithoutAPopup()
 	{
 		using (Session s = AfterRun(250, "", 0, (u, c) => u.setLevel(99, true)))
