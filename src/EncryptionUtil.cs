@@ -1,4 +1,4 @@
-// Stands in for the game's own EncryptionUtil, which src/ lacks: DES of the saved values and master files.
+// The game's own EncryptionUtil, missing from src/ until now: DES of the saved values and master files.
 using System;
 using System.Security.Cryptography;
 using System.Text;
