@@ -12,8 +12,9 @@ public class MenuTests
 	internal Session Menu()
 	{
 		Session s = Play.Start(server: server);
-		foreach (string command in new[] { "touch 10 10", "wait 2", "type userNameInput tester", "tap Submit", "wait 3", "tap Start", "wait 3" })
-			s.Do(command);
+		Play.Register(s, "tester");
+		s.Do("tap title_3/Start");
+		s.Do("wait 3");
 		Assert.Equal("MenuScene", Application.loadedLevelName);
 		return s;
 	}

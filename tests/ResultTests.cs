@@ -174,8 +174,9 @@ public class ResultTests
 		{
 			s.Do("tap NextButton");
 			Popups(s);
+			GameConfigObject run = GameConfigObject.Instance;
 			Assert.Contains("== scene MenuScene", s.Do("tap FinishButton") + s.Do("wait 1.1"));
-			Assert.Empty(Engine.All<GameConfigObject>());
+			Assert.True(run == null); // the menu makes a new one (ShootUpMainMenu.Awake)
 		}
 	}
 
