@@ -59,8 +59,10 @@ public static partial class Scenes
 		GameReady(panels, decks);
 		BoxResult(panels);
 		CardList(panels);
-		Make.Obj("card_detail", panels).Add<CardDetailPanel>().playTween = null;
-		Make.MenuButton(panels.transform.Find("card_detail").gameObject, "btn_close", OnMenuListener._MenuEvent.HistoryBack);
+		// Without a tween, CardDetailPanel.OnOpen leaves the box result alone and shows the card the list sets.
+		CardDetailPanel detail = Make.Obj("card_detail", panels).Add<CardDetailPanel>();
+		detail.playTween = null;
+		Make.MenuButton(detail.gameObject, "btn_close", OnMenuListener._MenuEvent.HistoryBack);
 		DeckSelect(panels);
 		PlaneSelect(panels);
 
@@ -83,9 +85,7 @@ public static partial class Scenes
 	static GameObject Btn<T>(GameObject parent, string name, string method, System.Action<T> init = null) where T : MonoBehaviour, new()
 	{
 		GameObject b = Make.Obj(name, parent);
-		T target = b.Add(init);
-		b.Add<UIButton>(u => u.onClick.Add(new EventDelegate(target, method)));
-		return b;
+		return Make.Click(b, b.Add(init), method);
 	}
 
 	/// <summary>The click sound that ClickSoundListener plays when a button is pressed.</summary>
@@ -119,12 +119,11 @@ public static partial class Scenes
 			r.shuffleButton = Make.Obj("shuffleButton", shuffle);
 			r.ShaffleCostLabel = Make.Label(shuffle, "ShaffleCostLabel");
 		});
-		ready.shuffleButton.Add<UIButton>(u => u.onClick.Add(new EventDelegate(ready, "ShuffleCard")));
+		Make.Click(ready.shuffleButton, ready, "ShuffleCard");
 		Make.Button(pr, "btn_deck", ready, "OpenSelectDeck");
 		GameObject start = Sound(Make.MenuButton(pr, "btn_start", OnMenuListener._MenuEvent.Execute));
 		start.Add<BoxCollider>();
-		MultiTapForbidden once = start.Add<MultiTapForbidden>(m => m.playButton = start);
-		start.Add<UIButton>(u => u.onClick.Add(new EventDelegate(once, "ClickButton")));
+		Make.Click(start, start.Add<MultiTapForbidden>(m => m.playButton = start), "ClickButton");
 		Make.MenuButton(pr, "btn_back", OnMenuListener._MenuEvent.HistoryBack);
 	}
 
@@ -137,7 +136,7 @@ public static partial class Scenes
 		detail.tweenObject.Add<TweenScale>(t => { t.from = Vector3.zero; t.duration = 0.2f; t.enabled = false; });
 		detail.playTween.tweenTarget = detail.tweenObject;
 		GameObject next = Make.MenuButton(result, "btn_next", OnMenuListener._MenuEvent.HistoryBack);
-		next.Add<UIButton>(u => u.onClick.Add(new EventDelegate(next.Add<TresureBox_nextBtn>(), "NextBtn")));
+		Make.Click(next, next.Add<TresureBox_nextBtn>(), "NextBtn");
 	}
 
 	/// <summary>A grid in a scroll view that the panels fill with nodes.</summary>
@@ -167,7 +166,7 @@ public static partial class Scenes
 			c.sortIDButton = sorts[2];
 		});
 		string[] sortMethods = { "Sort_Rarety", "Sort_Level", "Sort_ID" };
-		for (int i = 0; i < 3; i++) sorts[i].Add<UIButton>(u => u.onClick.Add(new EventDelegate(list, sortMethods[i])));
+		for (int i = 0; i < 3; i++) Make.Click(sorts[i], list, sortMethods[i]);
 		Make.Button(main, "btn_deck", list, "OpenSelectDeck");
 		Make.MenuButton(main, "btn_back", OnMenuListener._MenuEvent.HistoryBack);
 	}
@@ -191,7 +190,7 @@ public static partial class Scenes
 			}
 		});
 		for (int i = 1; i <= 3; i++)
-			((UISprite)typeof(DeckPanel).GetField("deck_" + i + "_btn").GetValue(dp)).gameObject.Add<UIButton>(u => u.onClick.Add(new EventDelegate(dp, "SelectDeck" + i)));
+			Make.Click(((UISprite)typeof(DeckPanel).GetField("deck_" + i + "_btn").GetValue(dp)).gameObject, dp, "SelectDeck" + i);
 		Make.MenuButton(deck, "btn_back", OnMenuListener._MenuEvent.HistoryBack);
 		return dp;
 	}
@@ -239,7 +238,7 @@ public static partial class Scenes
 			c.trophy_Btn = Btn<Trophy_Btn>(config, "trophy_Btn", "OpenAchievements");
 			c.gameCenter_Btn = Btn<GameCenter_Btn>(config, "gameCenter_Btn", "SignIn_GameCenter");
 		});
-		button.Add<UIButton>(u => u.onClick.Add(new EventDelegate(cb, "ConfigDialog_Open")));
+		Make.Click(button, cb, "ConfigDialog_Open");
 		Make.Button(config, "btn_close", cb, "ConfigDialog_Close");
 		Btn<Infomation_Btn>(config, "btn_info", "OpenUrl");
 		Btn<Question_Btn>(config, "btn_question", "OpenUrl");
