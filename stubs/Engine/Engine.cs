@@ -46,6 +46,7 @@ namespace UnityEngine
 			Random.seed = 1;
 			Input.EndFrame();
 			PlayerPrefs.Forget();
+			GoogleGamesBinding.signedIn = false;
 		}
 
 		internal static GameObject[] Live()

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class GoogleGamesBinding
 {
-	static bool signedIn;
+	internal static bool signedIn;
 
 	public static bool GetIsSignedIn() { return signedIn; }
 
