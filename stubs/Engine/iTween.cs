@@ -36,7 +36,7 @@ public class iTween : MonoBehaviour
 	/// <summary>A new tween of a kind replaces the running one of that kind on the target.</summary>
 	static void Launch(GameObject target, string kind, Hashtable args)
 	{
-		foreach (iTween old in target.components.ToArray())
+		foreach (Component old in target.components.ToArray())
 			if (old is iTween t && t.kind == kind) Destroy(t);
 		iTween tween = target.AddComponent<iTween>();
 		tween.kind = kind;
