@@ -56,22 +56,17 @@ namespace UnityEngine
 			return Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.Live).ToList();
 		}
 
-		static bool Overlap(Collider2D a, Collider2D b)
-		{
-			Vector2 amin, amax, bmin, bmax;
-			a.Bounds(out amin, out amax);
-			b.Bounds(out bmin, out bmax);
-			return amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y;
-		}
-
 		/// <summary>Each frame: OnTriggerEnter2D once when two colliders start to overlap, OnTriggerStay2D while they do.</summary>
 		internal static void Simulate()
 		{
 			List<Collider2D> all = Colliders();
+			Vector2[] min = new Vector2[all.Count], max = new Vector2[all.Count];
+			for (int i = 0; i < all.Count; i++) all[i].Bounds(out min[i], out max[i]);
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
-					if (all[i].gameObject != all[j].gameObject && Overlap(all[i], all[j])) now.Add((all[i], all[j]));
+					if (min[i].x <= max[j].x && min[j].x <= max[i].x && min[i].y <= max[j].y && min[j].y <= max[i].y && all[i].gameObject != all[j].gameObject)
+						now.Add((all[i], all[j]));
 			foreach ((Collider2D a, Collider2D b) in now)
 			{
 				string message = touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
