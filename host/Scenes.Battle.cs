@@ -47,6 +47,7 @@ public static partial class Scenes
 			p.Add<UITexture>();
 			p.AddComponent<FollowUI>();
 			Make.Obj("guage_game", p).Add<UISlider>();
+			Make.Label(p, "label", plate);
 			Engine.RegisterPrefab("Prefab/Player/" + plate, p);
 		}
 		GameObject effectLabel = Make.Obj("EffectLabel");

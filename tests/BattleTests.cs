@@ -1,0 +1,110 @@
+// The battle scene "hocofugu": runs started from the state the menu leaves, played by typed commands.
+// The field's first rows are fixed: rows 0-7 empty, row 8 type 31 revealed, rows 10-19 mapdata's
+// first ground pattern; the player starts at (3,4).
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+	/// <summary>A user registered with masters and cards, a mission drawn and three cards set, then hocofugu, as game_pr leaves it.</summary>
+	static Session StartRun(int mission, int fullBullet = 30)
+	{
+		Session s = Play.Start();
+		InitManager init = null;
+		Engine.Build(() =>
+		{
+			Make.UserDataObject();
+			ShootUpUserData.Instance.setUserName("tester");
+			init = Make.Obj("InitManager").Add<InitManager>(m => { m.InitLoadMode = true; m.FirstLoginMode = true; m.InitUserMode = true; });
+		});
+		for (int i = 0; i < 3000 && !init.isInited; i++) { Engine.Frame(); System.Threading.Thread.Sleep(1); }
+		Object.Instantiate(Resources.Load("Prefab/GameConfig"));
+		Engine.Frame();
+		GameConfigObject.Instance.missionData = MissionManager.returnMissionData(0)[mission];
+		GameConfigObject.Instance.planeData.fullBullet = fullBullet;
+		for (int i = 0; i < 3; i++) CardManager.GetInstanse().SetCard(i, CardManager.GetInstanse().haveCards[i]);
+		Application.LoadLevel("hocofugu");
+		s.Do("wait 7");
+		return s;
+	}
+
+	static string Touch(Session s, params string[] touches)
+	{
+		return string.Join("\n", touches.Select(t => s.Do("touch " + t) + s.Do("wait 1")));
+	}
+
+	[Fact]
+	public void AShotBlockCountsForTheMissionAndItsGemIsPickedUp()
+	{
+		using (Session s = StartRun(0))
+		{
+			Touch(s, "(3,8)", "(3,9)", "(3,10)", "(2,10)");
+			string shown = s.Do("show");
+			Assert.Contains("Header/bullet = 27", shown);
+			Assert.Contains("Header/mission_now = 2", shown);
+			Assert.Contains("Header/distance = 4", shown);
+			Assert.Equal(new[] { 40 }, Engine.All<DropItem>().Select(d => d.dropid));
+			Assert.Contains("♪ Sound/shootup_se41", Touch(s, "(2,10)"));
+			Assert.Empty(Engine.All<DropItem>());
+		}
+	}
+
+	[Fact]
+	public void ABombBreaksItsNeighboursAndClearsItsMission()
+	{
+		using (Session s = StartRun(2))
+		{
+			Touch(s, "(3,8)", "(3,9)", "(3,10)", "(3,12)");
+			foreach (string near in new[] { "(2,12)", "(4,12)", "(2,11)", "(4,11)" })
+				Assert.Equal(0, GameObject.Find(near).GetComponent<Block>().BlockType);
+			string shown = s.Do("show");
+			Assert.Contains("Header/bullet = 33", shown);
+			Assert.Contains("mission_clear/label = mission_clear", shown);
+		}
+	}
+
+	[Fact]
+	public void CaughtWithBulletsLeftIsGameOverAndWithoutIsTheReturn()
+	{
+		using (Session s = StartRun(0))
+		{
+			string end = s.Do("wait 9");
+			Assert.Contains("gameover/label = gameover", s.Do("show"));
+			Assert.DoesNotContain("== scene GameResultScene", end);
+			Assert.Contains("== scene GameResultScene", s.Do("wait 1"));
+			Assert.False(GameConfigObject.Instance.isReturnComplete);
+		}
+		using (Session s = StartRun(0, fullBullet: 1))
+		{
+			Touch(s, "(3,8)");
+			s.Do("wait 3");
+			Assert.Contains("mission_complete/label = mission_complete", s.Do("show"));
+			Assert.Contains("== scene GameResultScene", s.Do("wait 6"));
+			Assert.True(GameConfigObject.Instance.isReturnComplete);
+		}
+	}
+
+	[Fact]
+	public void PauseStopsTheScrollTheBackKeyPausesAndGiveUpGoesToTheMenu()
+	{
+		using (Session s = StartRun(0))
+		{
+			Transform field = GameObject.Find("BlockNode").transform;
+			s.Do("tap Pause");
+			float y = field.position.y;
+			s.Do("wait 2");
+			Assert.Equal(y, field.position.y);
+			Assert.Contains("PauseIcon/label = PAUSE", s.Do("show"));
+			s.Do("tap Pause");
+			s.Do("wait 1");
+			Assert.True(field.position.y < y - 0.9f);
+			Assert.DoesNotContain("PAUSE", s.Do("show"));
+			s.Do("key escape");
+			Assert.Contains("PauseIcon/label = PAUSE", s.Do("show"));
+			s.Do("tap GiveUp");
+			Assert.Contains("== scene MenuScene", s.Do("wait 1.1"));
+			Assert.False(GameConfigObject.isPause);
+		}
+	}
+}
