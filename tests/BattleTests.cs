@@ -7,20 +7,13 @@ using Xunit;
 
 public class BattleTests
 {
-	/// <summary>A user registered with masters and cards, a mission drawn and three cards set, then hocofugu, as game_pr leaves it.</summary>
+	/// <summary>A user registered through the title, then the state game_pr leaves (a mission drawn, three cards set, the plane's bullets) and hocofugu.</summary>
 	static Session StartRun(int mission, int fullBullet = 30)
 	{
 		Session s = Play.Start();
-		InitManager init = null;
-		Engine.Build(() =>
-		{
-			Make.UserDataObject();
-			ShootUpUserData.Instance.setUserName("tester");
-			init = Make.Obj("InitManager").Add<InitManager>(m => { m.InitLoadMode = true; m.FirstLoginMode = true; m.InitUserMode = true; });
-		});
-		for (int i = 0; i < 3000 && !init.isInited; i++) { Engine.Frame(); System.Threading.Thread.Sleep(1); }
+		Play.Register(s, "tester");
 		Object.Instantiate(Resources.Load("Prefab/GameConfig"));
-		Engine.Frame();
+		s.Do("wait 0.1");
 		GameConfigObject.Instance.missionData = MissionManager.returnMissionData(0)[mission];
 		GameConfigObject.Instance.planeData.fullBullet = fullBullet;
 		for (int i = 0; i < 3; i++) CardManager.GetInstanse().SetCard(i, CardManager.GetInstanse().haveCards[i]);
@@ -61,6 +54,19 @@ public class BattleTests
 			string shown = s.Do("show");
 			Assert.Contains("Header/bullet = 33", shown);
 			Assert.Contains("mission_clear/label = mission_clear", shown);
+		}
+	}
+
+	[Fact]
+	public void WithNoBulletsLeftOnlyABulletUpBlockIsStillShot()
+	{
+		using (Session s = StartRun(0, fullBullet: 3))
+		{
+			Touch(s, "(3,8)", "(3,9)", "(3,10)", "(4,10)");
+			Assert.Equal(41, GameObject.Find("(4,10)").GetComponent<Block>().BlockType);
+			Assert.Contains("Header/bullet = 0", s.Do("show"));
+			Touch(s, "(2,11)");
+			Assert.Contains("Header/bullet = 3", s.Do("show"));
 		}
 	}
 
