@@ -54,6 +54,8 @@ public class TitleTests
 			Play.Register(s, "Alice");
 			id = ShootUpUserData.Instance.getDisplay_id();
 			ShootUpUserData.Instance.setCoin(321, true);
+			ShootUpUserData.Instance.setLevel(3, true);
+			ShootUpUserData.Instance.ServerSaveUserInfo(true, false, false, false, false);
 			ShootUpUserData.Instance.SaveDeck(0, new[] { 101004, 101035, 101040 });
 			ShootUpUserData.Instance.ServerSaveDeck(0);
 			s.Do("wait 1");
@@ -74,6 +76,7 @@ public class TitleTests
 			s.Do("wait 2");
 			Assert.Contains("title_3/userIDLabel = " + id, s.Do("show"));
 			Assert.Equal(321, ShootUpUserData.Instance.getCoin());
+			Assert.Equal(3, ShootUpUserData.Instance.getLevel());
 			Assert.Equal(3, CardManager.GetInstanse().haveCards.Count);
 			Assert.Equal(new[] { 1010040, 1010350, 1010400 }, ShootUpUserData.Instance.LoadDeck(0).Select(c => c.cardid));
 		}
