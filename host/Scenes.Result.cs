@@ -83,6 +83,6 @@ public static partial class Scenes
 	/// <summary>Gives each named UILabel field of c a label of that name under parent.</summary>
 	static void Labels(Component c, GameObject parent, params string[] fields)
 	{
-		foreach (string f in fields) c.GetType().GetField(f).SetValue(c, Make.Label(parent, f));
+		foreach (string f in fields) Set(c, f, Make.Label(parent, f));
 	}
 }

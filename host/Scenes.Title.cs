@@ -56,10 +56,8 @@ public static partial class Scenes
 		panels = Make.Obj("Panels", manager);
 		GameObject dialog = Make.Obj("FinishDialog", panels, false);
 		Make.Label(dialog, "Label", "Quit the game?");
-		GameObject yes = Make.Obj("Yes_Btn", dialog);
-		Make.Click(yes, yes.Add<Yes_Btn>(), "QuitGame");
-		GameObject no = Make.Obj("No_Btn", dialog);
-		Make.Click(no, no.Add<No_Btn>(n => n.dialog = dialog), "DialogClose");
+		Btn<Yes_Btn>(dialog, "Yes_Btn", "QuitGame");
+		Btn<No_Btn>(dialog, "No_Btn", "DialogClose", n => n.dialog = dialog);
 		GameObject panelsRoot = panels;
 		manager.Add<MenuManager>(m => { m.StartPanelName = startPanel; m._UIRoot = panelsRoot; m.dialog = dialog; });
 		return manager;
@@ -118,7 +116,6 @@ public static partial class Scenes
 		GameObject dialog = Make.Obj("quitDialog", root, false);
 		Make.Label(dialog, "Label", "Quit the game?");
 		Make.Obj("MaintenanceMode", root).Add<MaintenanceMode>(m => m.quitDialog = dialog);
-		GameObject yes = Make.Obj("Yes_Btn", dialog);
-		Make.Click(yes, yes.Add<Yes_Btn>(), "QuitGame");
+		Btn<Yes_Btn>(dialog, "Yes_Btn", "QuitGame");
 	}
 }

@@ -95,28 +95,16 @@ public class ShootUpAccessUtil : SingletonMonoBehaviour<ShootUpAccessUtil>
 	{
 		// BulletExpManager.InitJSON appends, so a second load would repeat every level.
 		BulletExpManager.GetInstanse().bulletList.Clear();
-		IEnumerator loading = BulletExpManager.GetInstanse().InitJSON(ReadMasterFile("weaponMaster.json"));
-		while (loading.MoveNext())
-		{
-			yield return loading.Current;
-		}
+		return BulletExpManager.GetInstanse().InitJSON(ReadMasterFile("weaponMaster.json"));
 	}
 
 	public IEnumerator LoadUserExpMasterData()
 	{
-		IEnumerator loading = UserExpManager.GetInstance().InitJSON(ReadMasterFile("userExpMaster.json"));
-		while (loading.MoveNext())
-		{
-			yield return loading.Current;
-		}
+		return UserExpManager.GetInstance().InitJSON(ReadMasterFile("userExpMaster.json"));
 	}
 
 	public IEnumerator LoadAirFrameMasterData()
 	{
-		IEnumerator loading = PlaneManager.GetInstance().InitJSON(ReadMasterFile("airFrameMaster.json"));
-		while (loading.MoveNext())
-		{
-			yield return loading.Current;
-		}
+		return PlaneManager.GetInstance().InitJSON(ReadMasterFile("airFrameMaster.json"));
 	}
 }

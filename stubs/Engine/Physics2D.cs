@@ -8,10 +8,9 @@ namespace UnityEngine
 {
 	public class Collider2D : Behaviour
 	{
-		internal virtual bool Bounds(out Vector2 min, out Vector2 max)
+		internal virtual void Bounds(out Vector2 min, out Vector2 max)
 		{
 			min = max = transform.position;
-			return true;
 		}
 
 		internal bool Live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
@@ -19,7 +18,9 @@ namespace UnityEngine
 		public bool OverlapPoint(Vector2 point)
 		{
 			Vector2 min, max;
-			return Live && Bounds(out min, out max) && point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y;
+			if (!Live) return false;
+			Bounds(out min, out max);
+			return point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y;
 		}
 	}
 
@@ -29,14 +30,13 @@ namespace UnityEngine
 
 		public Vector2 size { get; set; } = new Vector2(1, 1);
 
-		internal override bool Bounds(out Vector2 min, out Vector2 max)
+		internal override void Bounds(out Vector2 min, out Vector2 max)
 		{
 			Vector3 s = transform.lossyScale;
 			Vector2 c = transform.TransformPoint(center);
 			float hx = Math.Abs(size.x * s.x) / 2, hy = Math.Abs(size.y * s.y) / 2;
 			min = new Vector2(c.x - hx, c.y - hy);
 			max = new Vector2(c.x + hx, c.y + hy);
-			return true;
 		}
 	}
 
