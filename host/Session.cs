@@ -91,7 +91,9 @@ public sealed class Session : IDisposable
 			case "tap":
 				GameObject tapped = Target(w.Length > 1 ? w[1] : "");
 				if (tapped == null) return;
-				if (w.Length > 2) CallMethod(tapped, w[2]);
+				Collider collider = tapped.GetComponent<Collider>();
+				if (collider != null && !collider.enabled) Print("? the tap hit nothing: the collider of " + tapped.name + " is off");
+				else if (w.Length > 2) CallMethod(tapped, w[2]);
 				else Click(tapped);
 				Engine.Frame();
 				break;

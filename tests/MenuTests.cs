@@ -132,6 +132,21 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ASecondTapOnStartWhileItsColliderIsOffIsIgnored()
+	{
+		using (Session s = Menu())
+		{
+			s.Do("tap btn_play");
+			s.Do("wait 1");
+			s.Do("tap btn_start");
+			s.Do("wait 0.7");
+			Assert.Contains("hit nothing", s.Do("tap btn_start"));
+			s.Do("wait 2");
+			Assert.Equal(2, User.getFuel());
+		}
+	}
+
+	[Fact]
 	public void TheBackKeyWalksBackThroughPanelsAndOnHomeTogglesTheFinishDialog()
 	{
 		using (Session s = Menu())

@@ -216,7 +216,12 @@ public class UIButton : UIButtonColor
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	[SerializeField] bool mEnabled = true;
 
-	public bool isEnabled { get { return mEnabled; } set { mEnabled = value; } }
+	/// <summary>As NGUI's: answers from the button's collider when it has one.</summary>
+	public bool isEnabled
+	{
+		get { Collider c = GetComponent<Collider>(); return c != null ? c.enabled : mEnabled; }
+		set { Collider c = GetComponent<Collider>(); if (c != null) c.enabled = value; else mEnabled = value; }
+	}
 
 	public string normalSprite { get; set; }
 
