@@ -57,12 +57,13 @@ public static partial class Scenes
 		DeckPanel decks = CardDeck(panels);
 		menu.DeckPanelObject = decks;
 		GameReady(panels, decks);
-		BoxResult(panels);
-		CardList(panels);
 		// Without a tween, CardDetailPanel.OnOpen leaves the box result alone and shows the card the list sets.
+		// It is made before the box popup's, so CardDetailPanel.Instance finds it while both are open.
 		CardDetailPanel detail = Make.Obj("card_detail", panels).Add<CardDetailPanel>();
 		detail.playTween = null;
 		Make.MenuButton(detail.gameObject, "btn_close", OnMenuListener._MenuEvent.HistoryBack);
+		BoxResult(panels);
+		CardList(panels);
 		DeckSelect(panels);
 		PlaneSelect(panels);
 

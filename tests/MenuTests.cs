@@ -192,6 +192,24 @@ public class MenuTests
 		}
 	}
 
+	[Fact]
+	public void AfterABoxWasOpenedTheCardListsDetailStillShowsInCardDetail()
+	{
+		using (Session s = Menu())
+		{
+			User.setBoxBronze(1);
+			s.Do("tap btn_box0");
+			s.Do("wait 1");
+			s.Do("tap btn_next");
+			s.Do("wait 1");
+			s.Do("tap btn_card");
+			s.Do("wait 1");
+			s.Do("tap card_main/cardListView/000000");
+			Assert.NotEqual("", Label("card_main/cardListView/000000/nameLabel"));
+			Assert.Equal(Label("card_main/cardListView/000000/nameLabel"), Label("card_detail/tweenObject/CardNode(Clone)/nameLabel"));
+		}
+	}
+
 	/// <summary>A deck the server stand-in keeps for the user.</summary>
 	string SavedDeck(int id)
 	{
