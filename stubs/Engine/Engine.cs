@@ -31,10 +31,11 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 
-		/// <summary>A fresh player: no objects, prefabs or coroutines, time and randomness from the start.</summary>
+		/// <summary>A fresh player: no objects, prefabs or coroutines, time and randomness from the start.
+		/// As when Unity quits, the open scene's objects are destroyed before the kept ones.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) DestroyNow(go);
+			foreach (GameObject go in objects.OrderBy(g => g.transform.root.gameObject.keep).ToArray()) DestroyNow(go);
 			objects.Clear();
 			prefabs.Clear();
 			coroutines.Clear();
