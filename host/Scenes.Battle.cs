@@ -13,7 +13,7 @@ public static partial class Scenes
 		block.Add<BoxCollider2D>(c => c.size = new Vector2(0.87f, 1f));
 		Block b = block.Add<Block>();
 		b.imageSprite.Add<SpriteRenderer>();
-		b.hideSprite.Add<SpriteRenderer>();
+		b.hideSprite.Add<SpriteRenderer>(s => s.sprite = new Sprite { name = "Sprite/block_hide" });
 		Engine.RegisterPrefab("Prefab/Block", block);
 
 		GameObject bullet = Make.Obj("PlayerBullet");
@@ -24,6 +24,7 @@ public static partial class Scenes
 		// A drop waits for its delay before it can be picked up by touch or magnet.
 		GameObject drop = Make.Obj("Drop");
 		drop.Add<BoxCollider2D>();
+		drop.Add<SpriteRenderer>(s => s.sprite = new Sprite { name = "Sprite/drop" });
 		drop.Add<DropItem>(d => d.delay = 0.5f);
 		Engine.RegisterPrefab("Prefab/Drop", drop);
 
