@@ -123,6 +123,11 @@ public sealed class Session : IDisposable
 				Input.PressKey(KeyCode.Escape);
 				Engine.Frame();
 				break;
+			case "app":
+				if (w.Length < 2 || (w[1] != "pause" && w[1] != "resume")) { Print("? app pause | app resume"); return; }
+				Engine.BroadcastAll("OnApplicationPause", w[1] == "pause");
+				Engine.Frame();
+				break;
 			case "wait":
 				float seconds = w.Length > 1 ? float.Parse(w[1], CultureInfo.InvariantCulture) : 1;
 				for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds * 60)); i++) Engine.Frame();
@@ -134,7 +139,7 @@ public sealed class Session : IDisposable
 				foreach (Component c in Engine.All<Component>().Where(c => c.gameObject.activeInHierarchy && Image(c) != null)) Print(Path(c.transform) + " = " + Image(c));
 				break;
 			default:
-				Print("? commands: tap <name or path> [Method] | type <name or path> <text> | touch <name or path> | touch <x> <y> | key escape | wait <seconds> | show | quit");
+				Print("? commands: tap <name or path> [Method] | type <name or path> <text> | touch <name or path> | touch <x> <y> | key escape | app pause | app resume | wait <seconds> | show | quit");
 				break;
 		}
 	}

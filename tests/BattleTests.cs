@@ -113,4 +113,15 @@ public class BattleTests
 			Assert.False(GameConfigObject.isPause);
 		}
 	}
+
+	[Fact]
+	public void SentToTheBackgroundARunPausesAndBackTheSessionIsSent()
+	{
+		using (Session s = StartRun(0))
+		{
+			s.Do("app pause");
+			Assert.Contains("PauseIcon/label = PAUSE", s.Do("show"));
+			Assert.Contains("SendSession() called.", s.Do("app resume"));
+		}
+	}
 }
