@@ -50,13 +50,6 @@ public class OnMenuListener : MonoBehaviour {
 				GameMenuPanel.isBoxOpenNow = false;
 			}
 
-			//ログアウトしたときに、カード、所持飛行機の情報を初期化する（↓3行）
-			if(value.Equals("rogout")){
-				//初期化
-				PlaneManager.GetInstance().haveAirFrameList.Clear();
-				CardManager.GetInstanse().haveCards.Clear();
-			}
-
 			SingletonMonoBehaviour<MenuManager>.Instance.isAlreadyTap = true;
 		}
 	}

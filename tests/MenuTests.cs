@@ -315,6 +315,12 @@ public class MenuTests
 		{
 			s.Do("tap btn_config");
 			s.Do("tap btn_logout");
+			s.Do("tap rogout/btn_no");
+			Assert.DoesNotContain("Exception", s.Do("wait 1") + s.Do("tap btn_play") + s.Do("wait 1"));
+			Assert.Equal(3, CardManager.GetInstanse().haveCards.Count);
+			Assert.True(PlaneManager.GetInstance().isHavePlane(1));
+			s.Do("tap btn_config");
+			s.Do("tap btn_logout");
 			Assert.Contains("== scene TitleScene", s.Do("tap rogout/btn_yes"));
 			Assert.Equal("", User.getDisplay_id());
 			Assert.Equal("", User.getUserName());
