@@ -632,12 +632,12 @@ public class InitManager : MonoBehaviour
 			IDictionary dictionary3 = (IDictionary)dictionary["hitpoint"];
 			if (dictionary3 != null)
 			{
-				long num6 = (long)dictionary3["hit_point"];
-				Debug.Log("s_hit_point = " + num6);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setFuel((int)num6, true);
 				long num7 = (long)dictionary3["hit_point_max"];
 				Debug.Log("s_hit_point_max = " + num7);
 				SingletonMonoBehaviour<ShootUpUserData>.Instance.setFuelLimit((int)num7);
+				long num6 = (long)dictionary3["hit_point"];
+				Debug.Log("s_hit_point = " + num6);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setFuel((int)num6, true);
 				long num8 = (long)dictionary3["last_recover_time"];
 				Debug.Log("s_last_recover_time = " + num8);
 				SingletonMonoBehaviour<ShootUpUserData>.Instance.setLastGamePlayTime_msec(num8);

@@ -56,6 +56,9 @@ public class TitleTests
 			ShootUpUserData.Instance.setCoin(321, true);
 			ShootUpUserData.Instance.setLevel(3, true);
 			ShootUpUserData.Instance.ServerSaveUserInfo(true, false, false, false, false);
+			ShootUpUserData.Instance.setFuelLimit(4);
+			ShootUpUserData.Instance.setFuel(4, true);
+			ShootUpUserData.Instance.ServerSaveHitPoint(true, true, false);
 			ShootUpUserData.Instance.SaveDeck(0, new[] { 101004, 101035, 101040 });
 			ShootUpUserData.Instance.ServerSaveDeck(0);
 			s.Do("wait 1");
@@ -79,6 +82,10 @@ public class TitleTests
 			Assert.Equal(3, ShootUpUserData.Instance.getLevel());
 			Assert.Equal(3, CardManager.GetInstanse().haveCards.Count);
 			Assert.Equal(new[] { 1010040, 1010350, 1010400 }, ShootUpUserData.Instance.LoadDeck(0).Select(c => c.cardid));
+			s.Do("tap title_3/Start");
+			string menu = s.Do("wait 3") + s.Do("show");
+			Assert.Contains("header/fuel = 4", menu);
+			Assert.DoesNotContain("fuelRecoverTime", menu);
 		}
 	}
 
