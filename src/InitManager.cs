@@ -624,6 +624,7 @@ public class InitManager : MonoBehaviour
 				if (planeDateAtId != null)
 				{
 					SingletonMonoBehaviour<ShootUpUserData>.Instance.setAirPlaneType((int)num4);
+					SingletonMonoBehaviour<GameConfigObject>.Instance.planeData.airFrameId = (int)num4;
 				}
 				long num5 = (long)dictionary2["weapon"];
 				Debug.Log("s_weapon = " + num5);

@@ -55,7 +55,8 @@ public class TitleTests
 			id = ShootUpUserData.Instance.getDisplay_id();
 			ShootUpUserData.Instance.setCoin(321, true);
 			ShootUpUserData.Instance.setLevel(3, true);
-			ShootUpUserData.Instance.ServerSaveUserInfo(true, false, false, false, false);
+			ShootUpUserData.Instance.setAirPlaneType(2);
+			ShootUpUserData.Instance.ServerSaveUserInfo(true, false, false, true, false);
 			ShootUpUserData.Instance.setFuelLimit(4);
 			ShootUpUserData.Instance.setFuel(4, true);
 			ShootUpUserData.Instance.ServerSaveHitPoint(true, true, false);
@@ -86,6 +87,8 @@ public class TitleTests
 			string menu = s.Do("wait 3") + s.Do("show");
 			Assert.Contains("header/fuel = 4", menu);
 			Assert.DoesNotContain("fuelRecoverTime", menu);
+			s.Do("tap btn_plane");
+			Assert.Contains("nowPlaneNameLabel = コインハンター", s.Do("wait 1") + s.Do("show"));
 		}
 	}
 
