@@ -450,8 +450,8 @@ public class MenuManager : SingletonMonoBehaviour<MenuManager>
 			}
 			ShootUpUserData.Instance.setFuel(-1, false);
 			
-			// Only deck numbers 0 to 2 get a last-use time; any other number is still saved to the
-			// server.
+			// Only deck numbers 0 to 2 get a last-use time; any other number is still sent to the
+			// server, which keeps only 0 to 2.
 			switch(DeckPanelObject.SelectDeckNo)
 			{
 			case 0:

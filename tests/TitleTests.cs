@@ -53,6 +53,11 @@ public class TitleTests
 		{
 			Play.Register(s, "Alice");
 			id = ShootUpUserData.Instance.getDisplay_id();
+			s.Do("tap title_3/Start");
+			s.Do("wait 3");
+			s.Do("tap btn_play");
+			s.Do("wait 1");
+			Assert.Contains("== scene hocofugu", s.Do("tap btn_start") + s.Do("wait 2"));
 			ShootUpUserData.Instance.setCoin(321, true);
 			ShootUpUserData.Instance.setLevel(3, true);
 			ShootUpUserData.Instance.setAirPlaneType(2);
@@ -83,6 +88,7 @@ public class TitleTests
 			Assert.Equal(3, ShootUpUserData.Instance.getLevel());
 			Assert.Equal(3, CardManager.GetInstanse().haveCards.Count);
 			Assert.Equal(new[] { 1010040, 1010350, 1010400 }, ShootUpUserData.Instance.LoadDeck(0).Select(c => c.cardid));
+			Assert.Equal(0, ShootUpUserData.Instance.getIsOpenDeck2());
 			s.Do("tap title_3/Start");
 			string menu = s.Do("wait 3") + s.Do("show");
 			Assert.Contains("header/fuel = 4", menu);

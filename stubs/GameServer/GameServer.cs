@@ -268,14 +268,16 @@ namespace ShootUpServer
                     {
                         user.Airframes = JsonSerializer.Deserialize<List<long>>(form["airframes"]);
                     }
-                    if (form["card_deck_id"] != null)
+                    // Only the three deck slots, 0 to 2, are kept; a run without a deck sends -1.
+                    int deckId;
+                    if (int.TryParse(form["card_deck_id"], out deckId) && deckId >= 0 && deckId <= 2)
                     {
                         Dictionary<string, long> deck = new Dictionary<string, long>();
                         foreach (string key in DeckKeys)
                         {
                             deck[key] = long.Parse(form[key] ?? "0");
                         }
-                        user.Decks[int.Parse(form["card_deck_id"])] = deck;
+                        user.Decks[deckId] = deck;
                     }
                     Save();
                     body = Json(new Dictionary<string, object> { { "update", true } });
