@@ -172,6 +172,7 @@ public class ShootUpPlayer : MonoBehaviour
 	List<MoveNode> allBlockList = new List<MoveNode>();
 	List<MoveNode> rootNodes = new List<MoveNode>();	
 	private int moveCount;
+	private int searchCount;
 	
 	public Block ShootBlock;
 	
@@ -250,6 +251,7 @@ public class ShootUpPlayer : MonoBehaviour
 	
     private IEnumerator Moveing(Vector2 goal)
 	{
+		int search = ++searchCount;
         moveNodes.Clear();
         allBlockList.Clear();
         rootNodes.Clear();
@@ -275,14 +277,15 @@ public class ShootUpPlayer : MonoBehaviour
         moveNodes.Add(start); //リストにstartを追加
 
 		int checkCount = 0;
-		// The loop ends only when MoveNodeCheck reports that the goal was found or that the open
-		// list is empty.
+		// The loop ends when MoveNodeCheck reports that the goal was found or that the open list
+		// is empty, or when a newer search has started on the same lists.
 		while(true){
 			// Every 31 expansions the search yields one frame so that a long search does not stall
 			// rendering.
 			if(checkCount > 30){
 				checkCount = 0;
 				yield return true;
+				if(search != searchCount){yield break;}
 			}
 			if(MoveNodeCheck()){
 				break;

@@ -1,7 +1,9 @@
 // The battle scene "hocofugu": runs started from the state the menu leaves, played by typed commands.
 // The field's first rows are fixed: rows 0-7 empty, row 8 type 31 revealed, rows 10-19 mapdata's
 // first ground pattern; the player starts at (3,4).
+using System.Collections;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +56,20 @@ public class BattleTests
 			string shown = s.Do("show");
 			Assert.Contains("Header/bullet = 33", shown);
 			Assert.Contains("mission_clear/label = mission_clear", shown);
+			// Bombs up to the field's first scroll, then a double tap on a far block: the second
+			// tap's route search replaces the first, and no search is left adding nodes.
+			Touch(s, "(3,14)", "(3,15)", "(3,19)", "(3,20)", "(3,21)", "(3,22)", "(3,24)", "(3,25)");
+			s.Do("wait 8");
+			Assert.Equal(1, ShootUpManager.Instance.NowScrollCount);
+			ShootUpPlayer player = ShootUpManager.Instance.player.GetComponent<ShootUpPlayer>();
+			IList nodes = (IList)typeof(ShootUpPlayer).GetField("allBlockList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player);
+			s.Do("touch (3,24)");
+			s.Do("touch (3,24)");
+			s.Do("wait 1");
+			int count = nodes.Count;
+			s.Do("wait 1");
+			Assert.Equal(count, nodes.Count);
+			Assert.False(player.isMove);
 		}
 	}
 
