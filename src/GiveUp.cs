@@ -14,13 +14,10 @@ public class GiveUp : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Destroys the config singleton first, then resets time scale and pause, so the menu never
-	/// inherits a paused clock.
+	/// Resets time scale and pause, so the menu never inherits a paused clock; the config singleton
+	/// lives on through the fade and is destroyed in LoadMenu.
 	/// </summary>
 	public void OnClick() {
-		if(SingletonMonoBehaviour<GameConfigObject>.Instance) {
-			GameObject.Destroy(SingletonMonoBehaviour<GameConfigObject>.Instance.gameObject);
-		}
 		Time.timeScale = 1;
 		GameConfigObject.isPause = false;
 
@@ -37,6 +34,9 @@ public class GiveUp : MonoBehaviour {
 
 		yield return new WaitForSeconds(1);
 
+		if(SingletonMonoBehaviour<GameConfigObject>.Instance) {
+			GameObject.Destroy(SingletonMonoBehaviour<GameConfigObject>.Instance.gameObject);
+		}
 		Application.LoadLevel ("MenuScene");
 	}
 }

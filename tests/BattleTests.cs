@@ -124,8 +124,11 @@ public class BattleTests
 			Assert.DoesNotContain("PAUSE", s.Do("show"));
 			s.Do("key escape");
 			Assert.Contains("PauseIcon/label = PAUSE", s.Do("show"));
-			s.Do("tap GiveUp");
-			Assert.Contains("== scene MenuScene", s.Do("wait 1.1"));
+			GameConfigObject run = GameConfigObject.Instance;
+			string fade = s.Do("tap GiveUp") + s.Do("wait 1.1");
+			Assert.Contains("== scene MenuScene", fade);
+			Assert.DoesNotContain("ERROR", fade.Substring(0, fade.IndexOf("== scene MenuScene")));
+			Assert.True(run == null); // the menu makes a new one
 			Assert.False(GameConfigObject.isPause);
 		}
 	}
