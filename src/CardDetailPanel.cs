@@ -39,8 +39,8 @@ public class CardDetailPanel : SingletonMonoBehaviour<CardDetailPanel>
     }
 
     /// <summary>
-    /// Does nothing if no playTween is assigned. GameMenuPanel.Instance.getCard must be non-null in
-    /// both modes, because setCard runs even when the card is hidden for a coin reward.
+    /// Does nothing if no playTween is assigned. GameMenuPanel.Instance.getCard is read only for a
+    /// card reward; a coin reward hides the card and leaves it as it is.
     /// </summary>
     public void OnOpen()
     {
@@ -68,8 +68,8 @@ public class CardDetailPanel : SingletonMonoBehaviour<CardDetailPanel>
                 CoinObject.SetActive(false);
                 EffectObject.SetActive(true);
                 card.gameObject.SetActive(true);
+                setCard(GameMenuPanel.Instance.getCard);
             }
-            setCard(GameMenuPanel.Instance.getCard);
             StartCoroutine(PlayAnime());
         }
     }

@@ -80,6 +80,22 @@ public class MenuTests
 			Assert.Matches("result_getCard/Label_object = (CARD|100 COIN)", shown);
 			Assert.Matches("result_getCard/Label_get = (GET!!|LEVEL UP!!)", shown);
 		}
+		using (Session s = Menu())
+		{
+			// Every bronze card at its top level: the first box of the session pays coins.
+			foreach (int type in new[] { 101004, 101035, 101040 })
+			{
+				CardManager.GetInstanse().disCardId(type * 10, true);
+				CardManager.GetInstanse().AddCard(type * 10 + 4);
+			}
+			User.setBoxBronze(1);
+			string coins = s.Do("tap btn_box0");
+			Assert.True(GameObject.Find("UI Root/Panels/result_getCard/tweenObject").GetComponent<TweenScale>().enabled);
+			coins += s.Do("wait 1") + s.Do("show");
+			Assert.DoesNotContain("Exception", coins);
+			Assert.Contains("result_getCard/Label_object = 200 COIN", coins);
+			Assert.Contains("result_getCard/Label_get = GET!!", coins);
+		}
 	}
 
 	static string Label(string path) { return GameObject.Find("UI Root/Panels/" + path).GetComponent<UILabel>().text; }
