@@ -9,7 +9,8 @@ using System.Collections.Generic;
 /// </summary>
 public class Bullet : MonoBehaviour {
 	/// <summary>
-	/// Shared list of live bullets; entries are added in Start and removed only in DestroyBullet.
+	/// Shared list of live bullets; entries are added in Start and removed in DestroyBullet, and a
+	/// run starts by emptying it, as a bullet destroyed with its scene never reached DestroyBullet.
 	/// </summary>
 	public static List<GameObject> AliveBullets = new List<GameObject>();
     public Block targetBlock;

@@ -92,6 +92,7 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 	public bool radarSearch = false;
 
 	private void Start(){
+		Bullet.AliveBullets.Clear();
 		if (FindObjectOfType<GameConfigObject>() == null) {
 			Instantiate(Resources.Load("Prefab/GameConfig"));
 		}
