@@ -122,8 +122,6 @@ public class BattleTests
 			s.Do("wait 1");
 			Assert.True(field.position.y < y - 0.9f);
 			Assert.DoesNotContain("PAUSE", s.Do("show"));
-			s.Do("touch (3,8)");
-			s.Do("wait 0.1");
 			s.Do("key escape");
 			Assert.Contains("PauseIcon/label = PAUSE", s.Do("show"));
 			GameConfigObject run = GameConfigObject.Instance;
@@ -132,11 +130,16 @@ public class BattleTests
 			Assert.DoesNotContain("ERROR", fade.Substring(0, fade.IndexOf("== scene MenuScene")));
 			Assert.True(run == null); // the menu makes a new one
 			Assert.False(GameConfigObject.isPause);
-			// The next run of the same session takes taps: no bullet of the last run is counted.
+			// A run left while its bullet flies: the next run of the same session still takes taps.
 			s.Do("tap btn_play");
 			s.Do("wait 1");
 			s.Do("tap btn_start");
 			s.Do("wait 9");
+			s.Do("touch (3,8)");
+			s.Do("wait 0.15");
+			Assert.Single(Bullet.AliveBullets);
+			Application.LoadLevel("hocofugu");
+			s.Do("wait 7");
 			Touch(s, "(3,8)");
 			Assert.Contains("Header/bullet = 30", s.Do("show"));
 		}
