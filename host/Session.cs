@@ -136,7 +136,11 @@ public sealed class Session : IDisposable
 				Print("scene " + Application.loadedLevelName);
 				foreach (UILabel label in Labels()) Print(Path(label.transform) + " = " + label.text.Replace("\n", "\\n"));
 				foreach (UIProgressBar bar in Engine.All<UIProgressBar>().Where(b => b.gameObject.activeInHierarchy)) Print(Path(bar.transform) + " = [" + bar.value.ToString("0.00", CultureInfo.InvariantCulture) + "]");
-				foreach (Component c in Engine.All<Component>().Where(c => c.gameObject.activeInHierarchy && Image(c) != null)) Print(Path(c.transform) + " = " + Image(c));
+				foreach (Component c in Engine.All<Component>().Where(c => c.gameObject.activeInHierarchy))
+				{
+					string image = Image(c);
+					if (image != null) Print(Path(c.transform) + " = " + image);
+				}
 				break;
 			default:
 				Print("? commands: tap <name or path> [Method] | type <name or path> <text> | touch <name or path> | touch <x> <y> | key escape | app pause | app resume | wait <seconds> | show | quit");
@@ -152,15 +156,14 @@ public sealed class Session : IDisposable
 	/// <summary>The name of the image that an enabled sprite or texture shows; null when none.</summary>
 	static string Image(Component c)
 	{
-		Object image = c switch
+		return c switch
 		{
-			SpriteRenderer r when r.enabled => r.sprite,
-			UI2DSprite s when s.enabled => s.sprite2D,
-			UITexture t when t.enabled => t.mainTexture,
+			SpriteRenderer r when r.enabled && r.sprite => r.sprite.name,
+			UI2DSprite s when s.enabled && s.sprite2D => s.sprite2D.name,
+			UITexture t when t.enabled && t.mainTexture => t.mainTexture.name,
+			UISprite u when u.enabled && !string.IsNullOrEmpty(u.spriteName) => u.spriteName,
 			_ => null
 		};
-		if (c is UISprite u && u.enabled && !string.IsNullOrEmpty(u.spriteName)) return u.spriteName;
-		return image ? image.name : null;
 	}
 
 	/// <summary>The active object whose path is that, ends with "/" + that, or whose name is that; the newest when several.</summary>
