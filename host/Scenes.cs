@@ -15,6 +15,7 @@ public static partial class Scenes
 			case "MenuScene": Menu(); break;
 			case "hocofugu": Battle(); break;
 			case "GameResultScene": Result(); break;
+			case "AdTestScene": AdTest(); break;
 			default: Debug.Log("(the host builds no scene " + name + ": it stays empty)"); break;
 		}
 	}
@@ -45,5 +46,12 @@ public static partial class Scenes
 		Make.MainCamera();
 		GameObject logo = Make.Obj("logo", null, false);
 		Make.Obj("SplashSceneManager").Add<SplashSceneManager>(s => s.logo = logo);
+	}
+
+	/// <summary>The ad and analytics plug-in's test screen: its buttons are drawn in OnGUI.</summary>
+	static void AdTest()
+	{
+		Make.MainCamera();
+		Make.Obj("Menu").Add<global::Menu>();
 	}
 }

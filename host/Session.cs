@@ -17,7 +17,7 @@ public sealed class Session : IDisposable
 	public readonly List<string> Log = new List<string>();
 	public Action<string> Echo;
 
-	public Session(string deviceDir = "device", string serverDir = "server-data", bool maintenance = false, bool offline = false, bool rooted = false)
+	public Session(string deviceDir = "device", string serverDir = "server-data", bool maintenance = false, bool offline = false, bool rooted = false, string scene = "SplashScene")
 	{
 		Engine.Reset();
 		FreshStatics();
@@ -40,7 +40,7 @@ public sealed class Session : IDisposable
 			ServerUrl = server.Start(0);
 		}
 		Engine.Build(Scenes.RegisterPrefabs);
-		Engine.LoadScene("SplashScene");
+		Engine.LoadScene(scene);
 		Engine.Frame();
 	}
 
@@ -128,6 +128,12 @@ public sealed class Session : IDisposable
 				Engine.BroadcastAll("OnApplicationPause", w[1] == "pause");
 				Engine.Frame();
 				break;
+			case "gui":
+				GUI.press = line.Substring(3).Trim();
+				Engine.Frame();
+				if (GUI.press != null) Print("? nothing was pressed: no button " + GUI.press + " was drawn");
+				GUI.press = null;
+				break;
 			case "wait":
 				float seconds = w.Length > 1 ? float.Parse(w[1], CultureInfo.InvariantCulture) : 1;
 				for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds * 60)); i++) Engine.Frame();
@@ -141,9 +147,10 @@ public sealed class Session : IDisposable
 					string image = Image(c);
 					if (image != null) Print(Path(c.transform) + " = " + image);
 				}
+				foreach (string button in GUI.drawn) Print("GUI/" + button);
 				break;
 			default:
-				Print("? commands: tap <name or path> [Method] | type <name or path> <text> | touch <name or path> | touch <x> <y> | key escape | app pause | app resume | wait <seconds> | show | quit");
+				Print("? commands: tap <name or path> [Method] | type <name or path> <text> | touch <name or path> | touch <x> <y> | gui <button text> | key escape | app pause | app resume | wait <seconds> | show | quit");
 				break;
 		}
 	}

@@ -149,4 +149,14 @@ public class TitleTests
 			Assert.DoesNotContain("FinishDialog/Label", s.Do("show"));
 		}
 	}
+
+	[Fact]
+	public void OnTheAdTestScreenDeleteAdsRemovesTheSevenAdsThatShowAdShowed()
+	{
+		using (Session s = new Session(Play.Folder(), Play.Folder(), scene: "AdTestScene"))
+		{
+			Assert.Equal(7, s.Do("gui showAd").Split('\n').Count(l => l.Contains("plug-in: showAd(")));
+			Assert.Equal(7, s.Do("gui delete ads").Split('\n').Count(l => l.Contains("plug-in: promise.remove()")));
+		}
+	}
 }

@@ -104,6 +104,7 @@ namespace UnityEngine
 			foreach (GameObject go in Live())
 				if (go.transform.parent == null && !go.keep) DestroyNow(go);
 			Application.loadedLevelName = name;
+			GUI.drawn.Clear();
 			Build(() => SceneBuilder?.Invoke(name));
 		}
 
@@ -121,6 +122,7 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray()) Resume(co);
 			coroutines.RemoveAll(c => c.done);
 			Physics2D.Simulate();
+			GUI.drawn.Clear();
 			Broadcast(mb => mb.started, mb => Call(mb, "OnGUI", null, true));
 			EndOfFrame();
 			time += Time.deltaTime;

@@ -252,12 +252,24 @@ namespace UnityEngine
 		public Texture texture { get; set; }
 	}
 
-	/// <summary>Immediate-mode GUI: nothing is drawn here and no button is ever pressed.</summary>
+	/// <summary>Immediate-mode GUI: nothing is drawn here; a button is pressed in the one pass for which the host sets its text.</summary>
 	public static class GUI
 	{
 		public static Color color { get; set; } = Color.white;
 
-		public static bool Button(Rect position, string text) { return false; }
+		/// <summary>The text of the button that the host presses in the next OnGUI pass; null once that button has answered.</summary>
+		public static string press;
+
+		/// <summary>The texts of the buttons drawn in the last OnGUI pass of the open scene.</summary>
+		public static readonly List<string> drawn = new List<string>();
+
+		public static bool Button(Rect position, string text)
+		{
+			drawn.Add(text);
+			if (text != press) return false;
+			press = null;
+			return true;
+		}
 
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
