@@ -7,10 +7,13 @@ static class Program
 {
 	static void Main(string[] args)
 	{
-		int device = Array.IndexOf(args, "--device"), scene = Array.IndexOf(args, "--scene");
-		using (Session session = new Session(device >= 0 && device + 1 < args.Length ? args[device + 1] : "device", "server-data",
-			args.Contains("--maintenance"), args.Contains("--offline"), args.Contains("--rooted"),
-			scene >= 0 && scene + 1 < args.Length ? args[scene + 1] : "SplashScene"))
+		string Option(string name, string fallback)
+		{
+			int at = Array.IndexOf(args, name);
+			return at >= 0 && at + 1 < args.Length ? args[at + 1] : fallback;
+		}
+		using (Session session = new Session(Option("--device", "device"), "server-data",
+			args.Contains("--maintenance"), args.Contains("--offline"), args.Contains("--rooted"), Option("--scene", "SplashScene")))
 		{
 			session.Echo = Console.WriteLine;
 			foreach (string line in session.Log) Console.WriteLine(line);

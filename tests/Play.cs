@@ -8,9 +8,9 @@ static class Play
 {
 	public static string Folder() { return Directory.CreateTempSubdirectory("shootup-").FullName; }
 
-	public static Session Start(string device = null, string server = null, bool maintenance = false, bool offline = false, bool rooted = false)
+	public static Session Start(string device = null, string server = null, bool maintenance = false, bool offline = false, bool rooted = false, string scene = "SplashScene")
 	{
-		return new Session(device ?? Folder(), server ?? Folder(), maintenance, offline, rooted);
+		return new Session(device ?? Folder(), server ?? Folder(), maintenance, offline, rooted, scene);
 	}
 
 	/// <summary>From the splash, a new user of that name through title_1; answers what the last wait logged.</summary>

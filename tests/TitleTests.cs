@@ -153,7 +153,7 @@ public class TitleTests
 	[Fact]
 	public void OnTheAdTestScreenDeleteAdsRemovesTheSevenAdsThatShowAdShowed()
 	{
-		using (Session s = new Session(Play.Folder(), Play.Folder(), scene: "AdTestScene"))
+		using (Session s = Play.Start(scene: "AdTestScene"))
 		{
 			Assert.Equal(7, s.Do("gui showAd").Split('\n').Count(l => l.Contains("plug-in: showAd(")));
 			Assert.Equal(7, s.Do("gui delete ads").Split('\n').Count(l => l.Contains("plug-in: promise.remove()")));
