@@ -433,10 +433,9 @@ public class DeckPanel : SingletonMonoBehaviour<DeckPanel> {
                 // DateTime ticks are 100 ns, so dividing by 10,000,000 gives whole seconds since
                 // the deck was last used.
                 Int64 resultTime = System.Convert.ToInt64 ((DateTime.Now.Ticks - SingletonMonoBehaviour<ShootUpUserData>.Instance.GetLastUseTime_Deck0 ()) / 10000000);
-                // Counts down from 29:60 instead of 30:00: after 75 s it shows 28 : 45, and on an
-                // exact minute, say 60 s, it shows 28 : 60.
-                int resultTimeMinute = 29 - ((int)resultTime / 60);
-                int resultTimeSecond = 60 - ((int)resultTime % 60);
+                // Counts down from 30:00: after 75 s it shows 28 : 45, and after 60 s 29 : 00.
+                int resultTimeMinute = (1800 - (int)resultTime) / 60;
+                int resultTimeSecond = (1800 - (int)resultTime) % 60;
                 UseDeck0_count.text = "デッキ再使用可能まで " + (resultTimeMinute + " : " + resultTimeSecond.ToString ("00"));
                 // 1800 s is the 30-minute cooldown. Storing 0 matches the "no cooldown" check in
                 // Start; the recursive call hides the finished counter and PrintLabelSelect turns
@@ -453,8 +452,8 @@ public class DeckPanel : SingletonMonoBehaviour<DeckPanel> {
             if (isUseDeck1) {
                 UseDeck1_count.gameObject.SetActive (true); 
                 Int64 resultTime = System.Convert.ToInt64 ((DateTime.Now.Ticks - SingletonMonoBehaviour<ShootUpUserData>.Instance.GetLastUseTime_Deck1 ()) / 10000000);
-                int resultTimeMinute = 29 - ((int)resultTime / 60);
-                int resultTimeSecond = 60 - ((int)resultTime % 60);
+                int resultTimeMinute = (1800 - (int)resultTime) / 60;
+                int resultTimeSecond = (1800 - (int)resultTime) % 60;
                 UseDeck1_count.text = "デッキ再使用可能まで " + (resultTimeMinute + " : " + resultTimeSecond.ToString ("00"));
                 if (resultTime >= 1800) { //30分
                     isUseDeck1 = false;
@@ -468,8 +467,8 @@ public class DeckPanel : SingletonMonoBehaviour<DeckPanel> {
             if (isUseDeck2) {
                 UseDeck2_count.gameObject.SetActive (true); 
                 Int64 resultTime = System.Convert.ToInt64 ((DateTime.Now.Ticks - SingletonMonoBehaviour<ShootUpUserData>.Instance.GetLastUseTime_Deck2 ()) / 10000000);
-                int resultTimeMinute = 29 - ((int)resultTime / 60);
-                int resultTimeSecond = 60 - ((int)resultTime % 60);
+                int resultTimeMinute = (1800 - (int)resultTime) / 60;
+                int resultTimeSecond = (1800 - (int)resultTime) % 60;
                 UseDeck2_count.text = "デッキ再使用可能まで " + (resultTimeMinute + " : " + resultTimeSecond.ToString ("00"));
                 if (resultTime >= 1800) { //30分
                     isUseDeck2 = false;

@@ -88,8 +88,8 @@ public class GameReadyPanel : SingletonMonoBehaviour<GameReadyPanel>
     {
         ShaffleCount = 0;
 
-        //シャッフルコストを表示
-        if (ShaffleCostLabel && !ShaffleCostLabel.text.Equals("-"))
+        //シャッフルコストを表示: the count starts again, so "-" goes too
+        if (ShaffleCostLabel)
         {
             ShaffleCostLabel.text = getShuffleCost().ToString();
         }

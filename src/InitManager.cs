@@ -594,6 +594,7 @@ public class InitManager : MonoBehaviour
 			}
 			this.isConnection = false;
 		}
+		www.Dispose();
 	}
 
 	public void PostCallBack_getUserInfo(WWW www)

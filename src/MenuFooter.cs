@@ -16,14 +16,17 @@ public class MenuFooter : MonoBehaviour
 		
 	}
 	/// <summary>
-	/// Both this footer's banner and the one in GameConfigObject are removed. A banner that was
-	/// never shown throws here, because the slot is null.
+	/// Both this footer's banner and the one in GameConfigObject are removed. This footer's slot is
+	/// emptied, so a banner never shown or already removed is not removed again.
 	/// </summary>
 	public void OnClose(){
 
 		Debug.Log("CloseCloseClose");
 
-		promise[0].remove();
+		if(promise[0] != null){
+			promise[0].remove();
+			promise[0] = null;
+		}
 		//記事には書いてあるが、げーコンフィグにも外部広告オブジェクトがあるのですべて除去したほうがいいと思われる
 		GameConfigObject.Instance.promise[0].remove();
 
@@ -54,7 +57,10 @@ public class MenuFooter : MonoBehaviour
 	}
 
 	void OnDestroy(){
-		promise[0].remove();
+		if(promise[0] != null){
+			promise[0].remove();
+			promise[0] = null;
+		}
 		//記事には書いてあるが、げーコンフィグにも外部広告オブジェクトがあるのですべて除去したほうがいいと思われる
 		GameConfigObject.Instance.promise[0].remove();
 	}

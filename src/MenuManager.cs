@@ -97,7 +97,7 @@ public class MenuManager : SingletonMonoBehaviour<MenuManager>
 		// 0.5 second window below runs out.
 		if(Input.touchCount > 1 && !isAlreadyTap)
 		{
-			Touch touch1 = Input.GetTouch(0);
+			Touch touch1 = Input.GetTouch(1);
 			{
 				if(touch1.phase == TouchPhase.Began && !isAlreadyTap)
 				{

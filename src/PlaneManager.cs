@@ -92,10 +92,9 @@ public class PlaneManager {
 					                 (int)s_effect_value2,
 					                 (int)s_unlock,
 				                     (int)s_unlock_value) );
-	             	// Yields a frame after every 11 rows. The rate divides by the key count of the
-	             	// current row, not by the array length.
+	             	// Yields a frame after every 11 rows; the rate is the share of the array loaded.
 	             	if( airFrameList.Count % 11 == 0 ){
-						this.LoadingRate = (float)airFrameList.Count / (float)kvp.Keys.Count;
+						this.LoadingRate = (float)airFrameList.Count / (float)jsonArray.Count;
 						Debug.Log ( "LoadingRate = " + this.LoadingRate.ToString() );
 						yield return true;
 					}

@@ -127,6 +127,8 @@ public class PlaneSelectPanel : SingletonMonoBehaviour<PlaneSelectPanel> {
 		nowPlaneTexture.mainTexture = (Texture)PlaneManager.LoadPlaneSprite( nowSelectPlane.airFrameId ).texture;
 		nowPlaneNameLabel.text = PlaneManager.GetInstance().getPlaneDateAtId( nowSelectPlane.airFrameId ).airFrameName;
 		nowPlaneTextLabel.text = PlaneManager.GetInstance().getPlaneDateAtId( nowSelectPlane.airFrameId ).airFrameText;
+		nowPlaneEffectLabel.text = PlaneManager.GetInstance().getPlaneDateAtId( nowSelectPlane.airFrameId ).effectText;
+		nowPlaneTexture.color = Color.white;
 		openButtonObject.SetActive(false);
 		openButton.isEnabled = false;
 		

@@ -235,7 +235,7 @@ public partial class SNSShare : MonoBehaviour {
 #endif
 	
 	public void TwitterShare( string text, string url, string tags ) {
-		string[] str = tags.Split(","[0]);
+		string[] str = tags.Split(new char[]{ ","[0] }, System.StringSplitOptions.RemoveEmptyEntries);
 		
 		string Temptext = text + " " + url + " ";
 		
@@ -251,7 +251,7 @@ public partial class SNSShare : MonoBehaviour {
 	}
 
 	public void TwitterShareWithImage( string text, string url, string tags, string filename ) {
-		string[] str = tags.Split(","[0]);
+		string[] str = tags.Split(new char[]{ ","[0] }, System.StringSplitOptions.RemoveEmptyEntries);
 		
 		string Temptext = text + " " + url + " ";
 		

@@ -62,6 +62,7 @@ public class Title1Panel : MonoBehaviour {
 			grobalMessageWindow = MessageWindow.Instantiate(this.transform.parent.gameObject,"ユーザー作成中...\nちょっと待ってね",false);
 			if(grobalMessageWindow){
 				grobalMessageWindow.Open(true);
+				intervalCount = 0;
 			}
 			//User情報を格納
 			Debug.Log(userNameInput.label.text);

@@ -76,6 +76,7 @@ public class Title2Panel : MonoBehaviour {
 			grobalMessageWindow = MessageWindow.Instantiate(this.transform.parent.gameObject,"データの引継ぎ処理中…\nちょっと待ってね",false);
 			if(grobalMessageWindow){
 				grobalMessageWindow.Open(true);
+				intervalCount = 0;
 			}
 			// The entered values go to InitManager. The local user data keeps its old values
 			// unless the login succeeds.
