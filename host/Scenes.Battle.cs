@@ -119,9 +119,6 @@ public static partial class Scenes
 		Make.Obj("ExplosionNodePooler").Add<ExplosionNodePooler>();
 		Make.Obj("ShootUpManager").Add<ShootUpManager>(m =>
 		{
-			// Rows are absolute as relative row + NowBlockMinPoint, which grows by blockLength a
-			// scroll; the field's first row is row 0, so it starts at 0, not the field's int.MinValue.
-			m.NowBlockMinPoint = 0;
 			m.player = player;
 			m.blockNode = blockNode;
 			m.backGround = bg;

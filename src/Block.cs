@@ -227,10 +227,10 @@ public class Block : MonoBehaviour
 				Bomb.transform.localPosition = new Vector2(0,0);
 				Bomb.GetComponent<ExplosionStarter>().blockPositon = SingletonMonoBehaviour<ShootUpManager>.Instance.getBlockAbsPoint(blockPosition);
 				if(BlockType == 5){
-					int randint = Random.Range(0, 7);
+					int randint = Random.Range(1, 7);
 					Vector3 rotationVector3 = Bomb.transform.eulerAngles;
-					// randint is 0 to 6; dividing by 0 gives an infinite angle, and 1 gives a full
-					// turn, which leaves the beam angle unchanged.
+					// randint is 1 to 6, so the turn is 360, 180, 120, 90, 72 or 60 degrees; a full
+					// turn leaves the beam angle unchanged.
 					Bomb.transform.eulerAngles = rotationVector3 + new Vector3(0, 0, 360f / randint);
 					efect = (GameObject)Instantiate (Resources.Load("Prefab/LightningEffect"));
 					rotationVector3 = efect.transform.eulerAngles;
@@ -548,20 +548,21 @@ public class Block : MonoBehaviour
 						}
 						else 
 						{
-								// Walks up to two more cells the same way through open, revealed
-								// empty cells, returning the player's cell if reached, else the
-								// last open cell.
+								// Walks up to two more cells the same mirrored way through open,
+								// revealed empty cells, returning the player's cell if reached, else
+								// the last open cell; both as relative positions.
 								for (int j=0;j<2;j++)
 								{
 									relativePos = ShootUpPlayer.relativePath ((int)nearPos.x,false)[i];
-									nearPos += relativePos;
+									nearPos += new Vector2(relativePos.x * playerXDirection, relativePos.y * playerYDirection);
+									Vector2 nearRatPos = SingletonMonoBehaviour<ShootUpManager>.Instance.getBlockRatPoint(nearPos);
 									if ((int)nearPos.y==(int)nowBlockPos.y)
 									{
 										break;
 									}
-									else if((int)nearPos.x == (int)playerPos.x && (int)nearPos.y == (int)playerPos.y)
+									else if((int)nearRatPos.x == (int)playerPos.x && (int)nearRatPos.y == (int)playerPos.y)
 									{
-										return nearPos;
+										return nearRatPos;
 									}
 									else 
 									{

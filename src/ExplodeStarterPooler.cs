@@ -31,17 +31,24 @@ public class ExplodeStarterPooler : SingletonMonoBehaviour<ExplodeStarterPooler>
 		bool isNew = true;
 
 
-		// The first inactive entry found is reused; an active entry already at the same integer
-		// grid cell makes the request return null, so one cell never gets two starters.
+		// The first inactive entry found is reused, once the whole pool was checked; an active
+		// entry already at the same integer grid cell makes the request return null, so one cell
+		// never gets two starters.
+		ExplosionStarter free = null;
 		foreach( var value in poolList ){
 			
 			if( value.gameObject.activeSelf == false ){
-				value.gameObject.SetActive(true);
-				
-				return value.gameObject;
+				if( free == null ){
+					free = value;
+				}
 			}else if( (int)value.blockPositon.x == (int)blockPosition.x && (int)value.blockPositon.y == (int)blockPosition.y ){
 				return null;
 			}
+		}
+		if( free != null ){
+			free.gameObject.SetActive(true);
+			
+			return free.gameObject;
 		}
 
 		if(isNew){

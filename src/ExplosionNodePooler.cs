@@ -8,22 +8,28 @@ public class ExplosionNodePooler : SingletonMonoBehaviour<ExplosionNodePooler> {
 
 
 	/// <summary>
-	/// Same reuse rules as ExplodeStarterPooler.New, keyed on position, but with no pre-filled
-	/// entries, so the first calls always instantiate.
+	/// Same reuse rules as ExplodeStarterPooler.New, keyed on the cell a node acts on (position +
+	/// moveposition), but with no pre-filled entries, so the first calls always instantiate.
 	/// </summary>
 	public GameObject New( Vector2 blockPosition ){
 		bool isNew = true;
 		
 		
+		ExplosionNode free = null;
 		foreach( var value in poolList ){
 			
 			if( value.gameObject.activeSelf == false ){
-				value.gameObject.SetActive(true);
-				
-				return value.gameObject;
-			}else if( (int)value.position.x == (int)blockPosition.x && (int)value.position.y == (int)blockPosition.y ){
+				if( free == null ){
+					free = value;
+				}
+			}else if( (int)(value.position.x + value.moveposition.x) == (int)blockPosition.x && (int)(value.position.y + value.moveposition.y) == (int)blockPosition.y ){
 				return null;
 			}
+		}
+		if( free != null ){
+			free.gameObject.SetActive(true);
+			
+			return free.gameObject;
 		}
 		
 

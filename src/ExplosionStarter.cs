@@ -45,8 +45,8 @@ public class ExplosionStarter : MonoBehaviour {
 
 	//実際に爆発寸前の状態をつくる
 	void setBomb( Vector2 dvec ){
-		// The pooler gets the target cell, but the node stores the origin in position and the
-		// direction in moveposition.
+		// The pooler gets the target cell; the node stores the origin in position and the
+		// direction in moveposition, whose sum the pooler checks for a node already there.
 		var obj = SingletonMonoBehaviour<ExplosionNodePooler>.Instance.New( new Vector2( blockPositon.x,blockPositon.y ) + dvec );
 		if( obj != null ){
 			obj.transform.parent = this.transform.parent;

@@ -164,7 +164,7 @@ public class GameResult : SingletonMonoBehaviour<GameResult> {
 		Debug.Log( "Now Level:" + ShootUpUserData.Instance.getLevel() );
 		Debug.Log( "MaxLevel:" + UserExpManager.GetInstance().getMaxLevel());
 		// Distance travelled is used directly as the experience gained this round.
-		obtainEXP = GameConfigObject.Instance.mileCount;
+		obtainEXP = GameConfigObject.Instance != null ? GameConfigObject.Instance.mileCount : 0;
 		foreach ( GameObject item in panels ) {
 			item.SetActive( false );
 		}
@@ -340,11 +340,12 @@ public class GameResult : SingletonMonoBehaviour<GameResult> {
 				EXPProgress.value = nowValue;
 				if ( nowValue < upValue ) {
 					nowValue += lvUpSpeed * Time.deltaTime;
-					// The bar passed a level boundary. At max level it is pinned full and the
-					// break skips queueing events, so the next frame reaches the else branch and
-					// moves to EVENT.
+					// The bar passed a level boundary. newlv is the level the bar stands at, the
+					// level after this round less the level-ups still to show. At max level it is
+					// pinned full and the break skips queueing events, so the next frame reaches
+					// the else branch and moves to EVENT.
 					if ( nowValue >= 1.0f && expLabel != null ) {
-						int newlv = ShootUpUserData.Instance.getLevel();
+						int newlv = ShootUpUserData.Instance.getLevel() - levelUpCount;
 						if ( newlv >= UserExpManager.GetInstance().getMaxLevel() ) {
 							nowValue = 1.0f;
 							upValue = 1.0f;
@@ -357,7 +358,7 @@ public class GameResult : SingletonMonoBehaviour<GameResult> {
 							levelUpCount--;
 							nowValue = 0.0f;
 							upValue -= 1.0f;
-							expLabel.text = "Lv " + newlv;
+							expLabel.text = "Lv " + ( newlv + 1 );
 						}
 
 						eventlist.Add( new EventNode( 1, null ) );
@@ -692,13 +693,12 @@ public class GameResult : SingletonMonoBehaviour<GameResult> {
 		int[] rewardRotValues = null;
 		int userLevel = ShootUpUserData.Instance.getLevel();
 		// Weights for boxes 1 to 4 by player level. They are compared against a roll of 0 to 99,
-		// so a roll at or above a row's sum leaves the last roulette box. E.g. 50+40+15+5
-		// overlaps, so box 4 can't be reached.
+		// and each row sums to 100.
 		if ( userLevel <= 20 ) {
 			rewardRotValues = new int[]{ 70, 25, 3, 2 };
 		}
 		else if ( userLevel <= 50 ) {
-			rewardRotValues = new int[]{ 50, 40, 15, 5 };
+			rewardRotValues = new int[]{ 50, 30, 15, 5 };
 		}
 		else if ( userLevel <= 80 ) {
 			rewardRotValues = new int[]{ 40, 40, 15, 5 };

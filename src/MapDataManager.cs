@@ -186,17 +186,19 @@ public class MapDataManager : SingletonMonoBehaviour<MapDataManager> {
 		}
 		List<KeyValuePair<int,int>> item = new List<KeyValuePair<int, int>>(ExtendAcquireLotData[AcquireLevel]);
 		int Sum = 0;
+		// Each weight gets one random factor before the sort, so the order is a noisy descending
+		// sort by weight that the comparer sees the same way on every call.
+		Dictionary<int,int> noisy = new Dictionary<int,int>();
 		foreach(KeyValuePair<int,int> pair in item) {
 			Sum += pair.Value;
+			int a = (int)(pair.Value * Random.Range (0.5f, 1f));
+			if(a < 0) a = 0;
+			noisy.Add(pair.Key, a);
 		}
-		// The comparer draws new random factors on each call, so the order is a noisy descending
-		// sort by weight rather than a stable one.
 		item.Sort(
 			delegate(KeyValuePair<int,int> kvp1,KeyValuePair<int,int> kvp2) {
-				int a1 = (int)(kvp1.Value * Random.Range (0.5f, 1f));
-				if(a1 < 0) a1 = 0;
-				int a2 = (int)(kvp2.Value * Random.Range (0.5f, 1f));
-				if(a2 < 0) a2 = 0;
+				int a1 = noisy[kvp1.Key];
+				int a2 = noisy[kvp2.Key];
 				return a2 - a1 ;
 			}
 		);
@@ -389,7 +391,7 @@ public class MapDataManager : SingletonMonoBehaviour<MapDataManager> {
 					if(SingletonMonoBehaviour<MapDataManager>.Instance.getLotExtend(key) != 0 && acVal == 0) {
 						acVal = SingletonMonoBehaviour<MapDataManager>.Instance.getLotExtend(key);
 					}else{
-						acVal = (int)(acVal * (1 + SingletonMonoBehaviour<MapDataManager>.Instance.getLotExtend(kvp.Key) / 100f));
+						acVal = (int)(acVal * (1 + SingletonMonoBehaviour<MapDataManager>.Instance.getLotExtend(key) / 100f));
 					}
 					Lots.Add(key, acVal);
 				}else{

@@ -35,16 +35,16 @@ public class MenuSceneManager : MonoBehaviour {
 			// Strips the "(Clone)" suffix so the dictionary key matches the prefab name; a second
 			// load of the same prefab throws on Add.
 			page.name = page.name.Replace("(Clone)", string.Empty);
-			if(page.name.IndexOf("Panel_Header") == -1 && page.name.IndexOf("Panel_Footer") == -1){
+			if(page.name.IndexOf("header_panel") == -1 && page.name.IndexOf("Panel_Footer") == -1){
 				page.SetActive(false);
 			}
 
 			page_instance.Add(page.name , page);
 		}
 
-		// Looks up the key in page_instance with the indexer, so the panel named "Panel_Test" must
-		// be among the loaded prefab names or this throws.
-		OnMenuChange ("Panel_Test");
+		// Looks up the key in page_instance with the indexer, so the first page must be among the
+		// loaded prefab names or this throws.
+		OnMenuChange ("test_option_menu");
 	}
 	
 	// Update is called once per frame
@@ -89,8 +89,8 @@ public class MenuSceneManager : MonoBehaviour {
 	}
 
 	public void OnMenuBack(){
-		// If there is at least 1 page in the history.
-		if (back_history.Count > 0) {
+		// If there is a page in the history to go back to; the first page stays.
+		if (back_history.Count > 1) {
 
 			// Jump back one in history. 
 			int current = back_history.Count - 1;
@@ -103,8 +103,6 @@ public class MenuSceneManager : MonoBehaviour {
 			if(currentBack){
 				currentBack.SetActive(false);
 				
-				// With one entry left, that page is hidden and removed but no page is shown and
-				// activePage still points at it.
 				if(jumpBack >= 0){
 					GameObject jumpBackObj = back_history [jumpBack];
 					jumpBackObj.SetActive (true);

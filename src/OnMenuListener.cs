@@ -41,7 +41,10 @@ public class OnMenuListener : MonoBehaviour {
 			}
 			//新しくリソーセス画面を呼ぶとき
 			if(value.Equals("result_getCard")){
-				// This banner replaces the one in GameConfigObject without removing it first.
+				// This banner replaces the one in GameConfigObject, which is removed first.
+				if(GameConfigObject.Instance.promise[0] != null){
+					GameConfigObject.Instance.promise[0].remove();
+				}
 				GameConfigObject.Instance.promise[0] = OmotePlugin.ShowAdAutoSize("BANNER", "BOTTOM", 1, 1);
 			}
 

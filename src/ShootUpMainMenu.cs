@@ -249,14 +249,11 @@ public class ShootUpMainMenu : MonoBehaviour
 			//900で何回割れるか
 			int div = (int)System.Math.Abs(newTime / 900);
 
-			//示している残り秒数から何周しているか
-			SetLastGamePlayTime((newTime-900*div)*10000000);
+			//示している残り秒数から何周しているか: the clock restarts that many seconds before now
+			SetLastGamePlayTime(System.DateTime.Now.Ticks - (newTime-900*div)*10000000);
 
 			//燃料タンクに加算
 			SingletonMonoBehaviour<ShootUpUserData>.Instance.setFuel(div, false);
-
-			//900秒経過で初期化
-			SetLastGamePlayTime(System.DateTime.Now.Ticks);
 
 			if(fuel != null)
 			{
@@ -282,10 +279,10 @@ public class ShootUpMainMenu : MonoBehaviour
 		{
 			fuelRecoverTime.enabled = true;
 			System.Int64 remainder = System.Convert.ToInt64(ComparerTime());
-			// Countdown to the next refill. With 125 seconds elapsed this gives 14 - 2 = 12 and 60
-			// - 5 = 55, shown as "12 : 55".
-			int changeMinute = (14 - (int)(remainder)/60);
-			int changetimeSecond = (60 - (int)(remainder)%60);
+			// Countdown to the next refill. With 125 seconds elapsed 775 are left, shown as
+			// "12 : 55"; with none elapsed "15 : 00".
+			int changeMinute = (900 - (int)(remainder))/60;
+			int changetimeSecond = (900 - (int)(remainder))%60;
 			fuelRecoverTime.text = ( changeMinute + " : " + changetimeSecond.ToString("00"));
 		}
 

@@ -32,7 +32,7 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 	public int NowBlockMaxPoint = 0;	// スクロールしながらブロックを渡す
 	public GameObject bomb;
 
-	public int NowBlockMinPoint = int.MinValue;
+	public int NowBlockMinPoint = 0;
 
 	public float scrollspeed = 1;
 
@@ -948,9 +948,8 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 		UITexture ret1 = cardLeftFooter.GetComponent ("UITexture") as UITexture;
 		UITexture ret2 = cardCenterFooter.GetComponent ("UITexture") as UITexture;
 		UITexture ret3 = cardRightFooter.GetComponent ("UITexture") as UITexture;
-		// Reads cardid from all three slots before the null checks below, so an empty slot throws
-		// here.
-		header.ChangeCardIcon (CardManager.GetInstanse ().setCards [0].cardid, CardManager.GetInstanse ().setCards [1].cardid, CardManager.GetInstanse ().setCards [2].cardid);
+		// An empty slot passes card id 0, which has no icon, so the header keeps its old one.
+		header.ChangeCardIcon (CardManager.GetInstanse ().setCards [0] != null ? CardManager.GetInstanse ().setCards [0].cardid : 0, CardManager.GetInstanse ().setCards [1] != null ? CardManager.GetInstanse ().setCards [1].cardid : 0, CardManager.GetInstanse ().setCards [2] != null ? CardManager.GetInstanse ().setCards [2].cardid : 0);
 		if (CardManager.GetInstanse ().setCards [0] != null) {
 			ret1.mainTexture = Resources.Load<Texture> ("AssetsBundle/card_icon/" + CardManager.GetInstanse ().setCards [0].cardid);
 		}

@@ -37,9 +37,9 @@ public class PowerUpItem{
 					gagePrefab = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Player/plate_magnet"));
 					gagePrefab.transform.localPosition = new Vector3(0,0,0);
 					gagePrefab.transform.localScale = new Vector3(1,1,1);
-                    Debug.Log("setPrefab:" + gagePrefab == null ? "null" : "Not Null");
+                    Debug.Log("setPrefab:" + (gagePrefab == null ? "null" : "Not Null"));
 				    gage = gagePrefab.transform.FindChild("guage_game").GetComponent<UISlider>();
-                    Debug.Log("setSlider:" + gage == null ? "null" : "Not Null");
+                    Debug.Log("setSlider:" + (gage == null ? "null" : "Not Null"));
 					playerEffectPrefab = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Effect/img_wormhole_in_fx_ps"));
                     playerEffectPrefab.SetActive(true);
 					playerEffectPrefab.transform.localPosition = new Vector3(0,0,0);
@@ -57,9 +57,9 @@ public class PowerUpItem{
                     gagePrefab.transform.localPosition = new Vector3(0,0,0);
                     // The rush plate starts at zero scale, unlike the magnet plate.
                     gagePrefab.transform.localScale = new Vector3(0,0,0);
-                    Debug.Log("setPrefab:" + gagePrefab == null ? "null" : "Not Null");
+                    Debug.Log("setPrefab:" + (gagePrefab == null ? "null" : "Not Null"));
                     gage = gagePrefab.transform.FindChild("guage_game").GetComponent<UISlider>();
-                    Debug.Log("setSlider:" + gage == null ? "null" : "Not Null");
+                    Debug.Log("setSlider:" + (gage == null ? "null" : "Not Null"));
 				    Texture RushTex = null;
                     switch(this.id){
                         case (int)UseItemType.JUMP_5 : RushTex = Resources.Load("Texture/Game/plate_rush_star_s") as Texture;break;
@@ -370,12 +370,16 @@ public class ShootUpPlayer : MonoBehaviour
 				if((int)pos.x >= 7){continue;}
 				if((int)pos.x < 0){continue;}
 				if((int)pos.y < 0){continue;}
+				if((int)pos.y >= ShootUpManager.Instance.getBlockAbsPoint(new Vector2(0, GameConfigObject.Instance.blockLength * GameConfigObject.Instance.blockRepeat)).y){continue;}
 				
-				// This node is always new, so the comparison below against fs of int.MaxValue
-				// always succeeds and sets its back link.
-				MoveNode node = new MoveNode(null);
-				node.pos = pos;
-				allBlockList.Add(node);
+				// An empty cell, below or above the field, keeps the node made at its first visit,
+				// so it is relaxed and expanded like a block's node.
+				MoveNode node = allBlockList.Find(mn => mn.block == null && (int)mn.pos.x == (int)pos.x && (int)mn.pos.y == (int)pos.y);
+				if(node == null){
+					node = new MoveNode(null);
+					node.pos = pos;
+					allBlockList.Add(node);
+				}
 				
 				if (n.gs + 1 + hs(node.pos, target) < node.fs)
 				{		
@@ -736,6 +740,7 @@ public class ShootUpPlayer : MonoBehaviour
 		}
 		if(item != null){
 			endPowerUpItem(item);
+			powerUpItems.Remove(item);
 		}
 	}
 	
@@ -746,6 +751,12 @@ public class ShootUpPlayer : MonoBehaviour
 	/// <param name="item">Item.</param>
 	private void endPowerUpItem(PowerUpItem item){
 		item.endPowerUp();
+		// Another rush still running keeps the rush on.
+		foreach(PowerUpItem it in powerUpItems){
+			if(it != item && it.remaindTime > 0 && System.Enum.IsDefined(typeof(UseItemType), it.id)){
+				ShootUpManager.Instance.powerUpRush = true;
+			}
+		}
 		if(item.gagePrefab != null){
 			UnityEngine.Object.Destroy(item.gagePrefab);
 		}

@@ -190,7 +190,7 @@ public class ShootUpUserData : SingletonMonoBehaviour<ShootUpUserData> {
 		}
 		public System.DateTime getLastGamePlayTime(){
 			string LastGamePlayTimeStr = PlayerPrefs.GetString ("lastGamePlayTime");
-			DateTime LastGamePlayTime=Convert.ToDateTime(LastGamePlayTimeStr);
+			DateTime LastGamePlayTime=string.IsNullOrEmpty(LastGamePlayTimeStr) ? DateTime.MinValue : Convert.ToDateTime(LastGamePlayTimeStr);
 			return lastGamePlayTime=LastGamePlayTime;
 		}
 
@@ -693,7 +693,7 @@ public class ShootUpUserData : SingletonMonoBehaviour<ShootUpUserData> {
 						}
 					}
 				}
-				
+				resultCardDatas.AddRange(CardManager.GetInstanse().haveCards);
 			}
 			return resultCardDatas.ToArray();
 		}
@@ -1047,7 +1047,7 @@ public class ShootUpUserData : SingletonMonoBehaviour<ShootUpUserData> {
 			if(string.IsNullOrEmpty(www.error)){
 				Debug.Log("upDateOK: "+www.text);
 			}else{
-				Debug.Log("upDateError("+ www.responseHeaders["STATUS"].ToString()+"): "+www.error);
+				Debug.Log("upDateError("+ (www.responseHeaders.ContainsKey("STATUS") ? www.responseHeaders["STATUS"] : string.Empty)+"): "+www.error);
 				foreach(KeyValuePair<string,string> entry in www.responseHeaders){
 					Debug.Log(entry.Key.ToString()+" -> "+entry.Value.ToString());
 					if (entry.Value.ToString().IndexOf ("503") != -1) {

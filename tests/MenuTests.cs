@@ -40,7 +40,13 @@ public class MenuTests
 			Assert.Contains("header/ExpProgressbar = [0.00]", home);
 			Assert.DoesNotContain("fuelRecoverTime", home);
 			User.setFuel(-1);
-			Assert.Matches("fuelRecoverTime = 14 : (60|59)", s.Do("wait 1") + s.Do("show"));
+			Assert.Matches("fuelRecoverTime = (15 : 00|14 : 59)", s.Do("wait 1") + s.Do("show"));
+			// Twenty minutes away with two spent: one refill, and the five minutes past it count toward the next.
+			User.setFuel(-1);
+			User.setLastGamePlayTime_msec(System.DateTime.Now.Ticks - 1200 * 10000000L);
+			string back = s.Do("wait 1") + s.Do("show");
+			Assert.Contains("header/fuel = 2", back);
+			Assert.Matches("fuelRecoverTime = (10 : 00|9 : 59)", back);
 		}
 	}
 
@@ -290,7 +296,7 @@ public class MenuTests
 			s.Do("tap btn_play");
 			s.Do("wait 1");
 			s.Do("tap game_pr/btn_deck");
-			Assert.Contains("card_deck/deck1/UseDeck0_count = デッキ再使用可能まで 29 :", s.Do("wait 1") + s.Do("show"));
+			Assert.Matches("card_deck/deck1/UseDeck0_count = デッキ再使用可能まで (30 : 00|29 : [0-5][0-9])", s.Do("wait 1") + s.Do("show"));
 			s.Do("tap deck_1_btn");
 			Assert.False(GameReadyPanel.Instance.cards[0].isDeckLock);
 		}

@@ -121,6 +121,14 @@ public class ResultTests
 			Assert.DoesNotContain("RewardGetLabel", s.Do("show"));
 			Assert.Equal(0, ShootUpUserData.Instance.getBoxBronze() + ShootUpUserData.Instance.getBoxSilver() + ShootUpUserData.Instance.getBoxGold() + ShootUpUserData.Instance.getBoxDiamond());
 		}
+		// From level 21 to 50 the weights are 50, 30, 15 and 5 in a hundred: a roll of 99 wins the diamond box.
+		using (Session s = AfterRun(10, "", 2, (u, c) => u.setLevel(30, true)))
+		{
+			s.Do("tap NextButton");
+			UnityEngine.Random.seed = 12; // its first roll of 0-99 is 99
+			s.Do("wait 2.5");
+			Assert.Equal(1, ShootUpUserData.Instance.getBoxDiamond());
+		}
 	}
 
 	[Fact]
@@ -157,13 +165,20 @@ public class ResultTests
 	}
 
 	[Fact]
-	public void AtTheTopLevelTheBarStopsFullWithoutAPopup()
+	public void AtTheTopLevelTheBarStopsFullWithoutAPopupAndReachingItHasOne()
 	{
 		using (Session s = AfterRun(250, "", 0, (u, c) => u.setLevel(99, true)))
 		{
 			s.Do("tap NextButton");
 			Assert.Equal("", Popups(s));
 			Assert.Equal(99, ShootUpUserData.Instance.getLevel());
+		}
+		using (Session s = AfterRun(100, "", 0, (u, c) => { u.setLevel(98, true); u.setExperiencePoint(2000); }))
+		{
+			s.Do("tap NextButton");
+			Assert.Equal("LEVEL 99;", Popups(s));
+			Assert.Contains("EXPGuage/Label = Lv 99", s.Do("show"));
+			Assert.Equal((99, 60), (ShootUpUserData.Instance.getLevel(), ShootUpUserData.Instance.getExperiencePoint()));
 		}
 	}
 

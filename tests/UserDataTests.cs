@@ -9,12 +9,16 @@ public class UserDataTests
 	public void SavedUserDataComesBackEncryptedAfterARestart()
 	{
 		string device = Play.Folder();
-		using (Play.Start(device, offline: true))
+		using (Session s = Play.Start(device, offline: true))
 		{
 			Engine.Build(Make.UserDataObject);
 			ShootUpUserData.Instance.setUserName("Alice");
 			ShootUpUserData.Instance.setCoin(1234, true);
 			ShootUpUserData.Instance.setBoxBronze(2);
+			// With no network the server copy fails, and its answer has no status to report.
+			string sent = s.Do("wait 0.1");
+			Assert.Contains("upDateError(): ", sent);
+			Assert.DoesNotContain("ERROR", sent);
 		}
 		string saved = File.ReadAllText(Path.Combine(device, "PlayerPrefs.json"));
 		Assert.DoesNotContain("Alice", saved);
