@@ -312,7 +312,7 @@ public class Block : MonoBehaviour
 
 				case 60:
 				efect = (GameObject)Instantiate (Resources.Load("Prefab/Effect/GetMagnetEffect"));
-				SingletonMonoBehaviour<ShootUpManager>.Instance.setPowerUp(60);
+				SingletonMonoBehaviour<ShootUpManager>.Instance.setPowerUp(ShootUpManager.POWERUP_MAGNET_ID);
 				// サウンドマネージャーにアクセス
 				SingletonMonoBehaviour<SoundManager>.Instance.startSE(20);
 				break;
