@@ -404,8 +404,7 @@ public class MapDataManager : SingletonMonoBehaviour<MapDataManager> {
 			// item. Sum of 0 returns the first item.
 			float lottery = Random.Range (0, Sum);
 			int TotalLot = 0;
-			List<KeyValuePair<int,int>> x = sortByValue(Lots);
-			foreach(KeyValuePair<int, int> kvp in  x) {
+			foreach(KeyValuePair<int, int> kvp in  sortByValue(Lots)) {
 				if(lottery < (kvp.Value + TotalLot)) {
 					int key = kvp.Key;
 					if(SingletonMonoBehaviour<MapDataManager>.Instance.blockChangeList.ContainsKey(key)) {
