@@ -17,7 +17,7 @@ public class camera : MonoBehaviour {
 	{
 		// Half the view height in world units, scaled so that GAMESIZE.x fills the screen width at
 		// PixelToUnits.
-		camera.orthographicSize = ((float)Screen.height / (float)this.PixelToUnits) / ((float)Screen.width / SingletonMonoBehaviour<GameConfigObject>.Instance.GAMESIZE.x) / 2.0f;
+		camera.orthographicSize = ((float)Screen.height / this.PixelToUnits) / ((float)Screen.width / SingletonMonoBehaviour<GameConfigObject>.Instance.GAMESIZE.x) / 2.0f;
 
 		if(zeroPointObject){
 			Vector3 pos = zeroPointObject.transform.position;
