@@ -1,5 +1,5 @@
 // Stand-in for the Android device behind Unity's AndroidJavaClass/AndroidJavaObject/AndroidJNI: small C#
-// versions of the Java classes the game names. The root check answers Device.rooted; the package manager
+// versions of the Java classes the game names. The root check answers AndroidJavaObject.rooted; the package manager
 // lists a few installed packages; share intents log their extras; any other plug-in class (the ad and
 // analytics SDK, the share extension) logs each call, and an object it returns logs its own calls.
 using System;
