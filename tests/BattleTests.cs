@@ -67,7 +67,7 @@ public class BattleTests
 		{
 			Touch(s, "(3,8)", "(3,9)", "(3,10)", "(3,12)");
 			foreach (string near in new[] { "(2,12)", "(4,12)", "(2,11)", "(4,11)" })
-				Assert.Equal(0, GameObject.Find(near).GetComponent<Block>().BlockType);
+				Assert.Equal(BlockType.NORMAL, GameObject.Find(near).GetComponent<Block>().BlockType);
 			string shown = s.Do("show");
 			Assert.Contains("Header/bullet = 33", shown);
 			Assert.Contains("mission_clear/label = mission_clear", shown);
@@ -96,7 +96,7 @@ public class BattleTests
 			Assert.Equal(count, nodes.Count);
 			// A block two cells above, with an open cell between and one below the player: the walk
 			// from the block stops at the player's cell, so the player shoots from where it stands.
-			m.GetPositionBlock(new Vector2(3, 23)).SetBlockType(0);
+			m.GetPositionBlock(new Vector2(3, 23)).SetBlockType(BlockType.NORMAL);
 			Assert.Contains("♪ Sound/shootup_se7", Touch(s, m.GetPositionBlock(new Vector2(3, 26)).name));
 			Assert.Equal(new Vector2(3, 24), player.playerPosition);
 		}
