@@ -76,8 +76,7 @@ public class EventDelegate
 	{
 		MethodInfo m = Method;
 		if (m == null) return false;
-		Parameter[] ps = parameters;
-		object[] args = ps.Select(p => p.value is Object o && !o ? null : p.value).ToArray();
+		object[] args = parameters.Select(p => p.value is Object o && !o ? null : p.value).ToArray();
 		try { m.Invoke(mTarget, args.Length == 0 ? null : args); }
 		catch (TargetInvocationException ex) { Debug.LogError(ex.InnerException); }
 		return true;
