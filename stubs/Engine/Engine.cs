@@ -115,8 +115,7 @@ namespace UnityEngine
 			Broadcast(mb => mb.awoken && !mb.started, mb =>
 			{
 				mb.started = true;
-				object r = Call(mb, "Start", null, true);
-				if (r is IEnumerator e) mb.StartCoroutine(e);
+				if (Call(mb, "Start", null, true) is IEnumerator e) mb.StartCoroutine(e);
 			});
 			Broadcast(mb => mb.started, mb => Call(mb, "Update", null, true));
 			foreach (Coroutine co in coroutines.ToArray()) Resume(co);
