@@ -54,9 +54,9 @@ public class GameResult : SingletonMonoBehaviour<GameResult> {
 	public class EventNode {
 		public int type;
 		public IDictionary param;
-		public EventNode( int a, Dictionary<int, int> b ) {
-			type = a;
-			param = b;
+		public EventNode( int eventType, Dictionary<int, int> eventParam ) {
+			type = eventType;
+			param = eventParam;
 		}
 	}
 
