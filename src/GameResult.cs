@@ -512,9 +512,9 @@ public class GameResult : SingletonMonoBehaviour<GameResult> {
 		//レアリティ割合でレアリティ決定
 		int rarityRang = 0;
 		List<UserExpManager.ExpData> clist = new List<UserExpManager.ExpData>( UserExpManager.levelList );
-		foreach ( UserExpManager.ExpData tlist in clist ) {
-			if ( tlist.level == ShootUpUserData.Instance.getLevel() ) {
-				rarityRang = System.Math.Abs(tlist.card_id);
+		foreach ( UserExpManager.ExpData listItem in clist ) {
+			if ( listItem.level == ShootUpUserData.Instance.getLevel() ) {
+				rarityRang = System.Math.Abs(listItem.card_id);
 			}			
 		}
 		int ids;
@@ -535,10 +535,10 @@ public class GameResult : SingletonMonoBehaviour<GameResult> {
 		} else {
 			coinTexture.SetActive(false);
 			yield return true;
-			List<CardManager.CardData> c1list = new List<CardManager.CardData>( CardManager.testcardlist );
-			foreach ( CardManager.CardData tlist in c1list ) {
-				if ( tlist.cardid == ids ) {
-					getCardPanel_card_obj.GetComponent<ItemCard>().InitCard(tlist);
+			List<CardManager.CardData> cardList = new List<CardManager.CardData>( CardManager.testcardlist );
+			foreach ( CardManager.CardData card in cardList ) {
+				if ( card.cardid == ids ) {
+					getCardPanel_card_obj.GetComponent<ItemCard>().InitCard(card);
 				}			
 			}
 		}
@@ -796,9 +796,9 @@ public class GameResult : SingletonMonoBehaviour<GameResult> {
 			types =  clist.ElementAtOrDefault (cardTypeDecide);
 		} else {
 			// If cardIdSet is not in the list, types keeps the previous pick.
-			foreach (CardManager.CardTypeData tlist in clist) {
-				if (cardIdSet == tlist.cardType) {
-					types = tlist;
+			foreach (CardManager.CardTypeData typeData in clist) {
+				if (cardIdSet == typeData.cardType) {
+					types = typeData;
 				}
 			}
 		}
