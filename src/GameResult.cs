@@ -450,8 +450,7 @@ public class GameResult : SingletonMonoBehaviour<GameResult> {
 
 	void ShowResultPanel() {
 		Debug.Log( "ShowResultPanel" );
-		GameObject panel = panels[0];
-		panel.SetActive(true);
+		panels[0].SetActive(true);
 	}
 
 	/// <summary>
