@@ -166,10 +166,10 @@ public class UserExpManager {
     /// or 0.
     /// </summary>
     public int getMaxExp() {
-		 List<ExpData> hoge = new List<ExpData>(levelList);
-		foreach(ExpData hage in hoge){
-		 if(hage.level==99){
-			maxExp = hage.from_exp;
+		 List<ExpData> levels = new List<ExpData>(levelList);
+		foreach(ExpData expData in levels){
+		 if(expData.level==99){
+			maxExp = expData.from_exp;
 		 }
 		}
 		
