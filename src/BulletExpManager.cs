@@ -92,15 +92,14 @@ public class BulletExpManager
     public static Texture BulletTextureAtLevel(int level)
     {
         // Images are named by level with three digits, e.g. level 7 loads "Sprite/Bullet/007".
-        Texture t = (Texture)Resources.Load<Texture>(System.IO.Path.Combine("Sprite/Bullet/", level.ToString("D3")));
+        Texture t = Resources.Load<Texture>(System.IO.Path.Combine("Sprite/Bullet/", level.ToString("D3")));
         SingletonMonoBehaviour<ShootUpUserData>.Instance.setBulletType(level);
         return t;
     }
 
     public static Sprite BulletSpriteAtLevel(int level)
     {
-        Sprite t = (Sprite)Resources.Load<Sprite>(System.IO.Path.Combine("Sprite/Bullet/", level.ToString("D3")));
-        return t;
+        return Resources.Load<Sprite>(System.IO.Path.Combine("Sprite/Bullet/", level.ToString("D3")));
     }
 
     /// <summary>
