@@ -216,7 +216,6 @@ public class CardManager
     public int AddCard(int id, bool isSave = false)
     {
         int exid = CheckCardLevelUp(id);
-        int ret = 0;
         Debug.Log("exid = " + exid.ToString());
         if (exid == -1)
         {
