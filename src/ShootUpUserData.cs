@@ -702,7 +702,6 @@ public class ShootUpUserData : SingletonMonoBehaviour<ShootUpUserData> {
 			
 			List<string> planeIds = new List<string>();
 			foreach(PlaneManager.PlaneData plane in PlaneManager.GetInstance().haveAirFrameList){
-				int id = plane.airFrameId;
 				planeIds.Add(plane.airFrameId.ToString());
 			}
 			
