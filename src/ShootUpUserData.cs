@@ -658,9 +658,9 @@ public class ShootUpUserData : SingletonMonoBehaviour<ShootUpUserData> {
 				cardids.Add(cardid.ToString());
 			}
 			
-			Dictionary<string ,List<string>> decks = new Dictionary<string, List<string>> ();
-			decks.Add("cards",cardids);
-			string jsonString = Json.Serialize(decks);
+			Dictionary<string ,List<string>> dic = new Dictionary<string, List<string>> ();
+			dic.Add("cards",cardids);
+			string jsonString = Json.Serialize(dic);
 			string EncryptionCardsStr = EncryptionUtil.DesEncryption_string(jsonString, EncryptionUtil.Seckey(), EncryptionUtil.Ivkey());
 			PlayerPrefs.SetString("haveAllCard",EncryptionCardsStr);
 			PlayerPrefs.Save();
@@ -705,9 +705,9 @@ public class ShootUpUserData : SingletonMonoBehaviour<ShootUpUserData> {
 				planeIds.Add(plane.airFrameId.ToString());
 			}
 			
-			Dictionary<string ,List<string>> decks = new Dictionary<string, List<string>> ();
-			decks.Add("planes",planeIds);
-			string jsonString = Json.Serialize(decks);
+			Dictionary<string ,List<string>> dic = new Dictionary<string, List<string>> ();
+			dic.Add("planes",planeIds);
+			string jsonString = Json.Serialize(dic);
 			string EncryptionPlanesStr = EncryptionUtil.DesEncryption_string(jsonString, EncryptionUtil.Seckey(), EncryptionUtil.Ivkey());
 			PlayerPrefs.SetString("haveAllPlanes",EncryptionPlanesStr);
 			PlayerPrefs.Save();
