@@ -65,19 +65,19 @@ public class MenuSceneManager : MonoBehaviour {
 	public void ActiveMenu(string menuName,  bool value, bool isChaneActive){
 		// The indexer throws KeyNotFoundException for an unknown name, so the null check below
 		// covers only a destroyed panel.
-		GameObject obj = page_instance [menuName];
-		if (obj) {
+		GameObject page = page_instance [menuName];
+		if (page) {
 			// Currently enabled one must be off when we want to turn something on.
 			// Otherwise we do not want to lock the user out of a certai page.
 			if(isChaneActive && activePage && value){
 				activePage.SetActive (false);
 			}
 			// Turns the page on or off.
-			obj.SetActive (value);
+			page.SetActive (value);
 			
 			if(isChaneActive){
 				// Settings the new page as the active page, and keeping track in the history
-				activePage = obj;
+				activePage = page;
 				back_history.Add (activePage);
 			}
 		} else {
