@@ -304,7 +304,7 @@ public class GameMenuPanel : SingletonMonoBehaviour<GameMenuPanel>
                 {
                     // SingleOrDefault throws if two entries share a card type and returns null if
                     // none match, and datas is used without a check.
-                    CardManager.CardTypeData datas = CardManager.cardTypeList.Where(id => id.cardType == cardTypeDecide).SingleOrDefault();
+                    CardManager.CardTypeData datas = CardManager.cardTypeList.Where(typeData => typeData.cardType == cardTypeDecide).SingleOrDefault();
 
 
                     int type_num = datas.cardType;
