@@ -489,8 +489,8 @@ public class GameMenuPanel : SingletonMonoBehaviour<GameMenuPanel>
                 if (rate < parcent1)
                 {
                     //レアリティ指定Aでカードタイプ獲得
-                    CardManager.CardTypeData boxList = boxListB[UnityEngine.Random.Range(0, boxListB.Count)];
-                    return boxList.cardType;
+                    CardManager.CardTypeData drawnType = boxListB[UnityEngine.Random.Range(0, boxListB.Count)];
+                    return drawnType.cardType;
                 }
                 return -1;
 
@@ -504,14 +504,14 @@ public class GameMenuPanel : SingletonMonoBehaviour<GameMenuPanel>
                 if (rateA < parcent1)
                 {
                     //レアリティ指定Aでカードタイプ獲得
-                    CardManager.CardTypeData boxList = boxListS1[UnityEngine.Random.Range(0, boxListS1.Count)];
-                    return boxList.cardType;
+                    CardManager.CardTypeData drawnType = boxListS1[UnityEngine.Random.Range(0, boxListS1.Count)];
+                    return drawnType.cardType;
                 }
                 else
                 {
                     //レアリティ指定Bでカードタイプ獲得
-                    CardManager.CardTypeData boxList = boxListS2[UnityEngine.Random.Range(0, boxListS2.Count)];
-                    return boxList.cardType;
+                    CardManager.CardTypeData drawnType = boxListS2[UnityEngine.Random.Range(0, boxListS2.Count)];
+                    return drawnType.cardType;
                 }
 
             case 2:
@@ -524,15 +524,15 @@ public class GameMenuPanel : SingletonMonoBehaviour<GameMenuPanel>
                 if (rateB < parcent1)
                 {
                     //レアリティ指定Aでカードタイプ獲得
-                    CardManager.CardTypeData boxList = boxListG1[UnityEngine.Random.Range(0, boxListG1.Count)];
-                    return boxList.cardType;
+                    CardManager.CardTypeData drawnType = boxListG1[UnityEngine.Random.Range(0, boxListG1.Count)];
+                    return drawnType.cardType;
                 }
 
                 else
                 {
                     //レアリティ指定Bでカードタイプ獲得
-                    CardManager.CardTypeData boxList = boxListG2[UnityEngine.Random.Range(0, boxListG2.Count)];
-                    return boxList.cardType;
+                    CardManager.CardTypeData drawnType = boxListG2[UnityEngine.Random.Range(0, boxListG2.Count)];
+                    return drawnType.cardType;
                 }
             case 3:
 
@@ -540,8 +540,8 @@ public class GameMenuPanel : SingletonMonoBehaviour<GameMenuPanel>
                 List<CardManager.CardTypeData> boxListP = CardManager.TypeListSortRarity(4, 4);
 
                 //プレミアムなので、確率打ち出しはなし
-                CardManager.CardTypeData boxListC = boxListP[UnityEngine.Random.Range(0, boxListP.Count)];
-                return boxListC.cardType;
+                CardManager.CardTypeData premiumType = boxListP[UnityEngine.Random.Range(0, boxListP.Count)];
+                return premiumType.cardType;
 
             default:
                 return -1;
