@@ -28,7 +28,7 @@ public class CardListPanel : MonoBehaviour
     public void OnClose()
     {
         tmp_haveCards.Clear();
-        for (int i = (int)cardListView.transform.childCount - 1; i >= 0; i--)
+        for (int i = cardListView.transform.childCount - 1; i >= 0; i--)
         {
             Destroy(cardListView.transform.GetChild(i).gameObject);
         }
