@@ -50,8 +50,8 @@ public class CardListPanel : MonoBehaviour
         {
             GameObject card = NGUITools.AddChild(cardListView.gameObject, Resources.Load("Prefab/Menu/CardNode") as GameObject);
             card.transform.localScale = new Vector3(0.39f, 0.39f, 1f);
-            ItemCard i = card.GetComponent<ItemCard>();
-            i.InitCard(item);
+            ItemCard itemCard = card.GetComponent<ItemCard>();
+            itemCard.InitCard(item);
             // The CardData objects are the same ones held in haveCards, so this overwrites their
             // gameObject.
             item.gameObject = card;
