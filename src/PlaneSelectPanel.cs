@@ -108,7 +108,7 @@ public class PlaneSelectPanel : SingletonMonoBehaviour<PlaneSelectPanel> {
 		
 		nowSelectPlane = GameConfigObject.Instance.planeData;
 		foreach( PlaneManager.PlaneData p in PlaneManager.airFrameList ){
-			GameObject n = NGUITools.AddChild( scrollView.gameObject, (GameObject)Resources.Load("Prefab/Menu/PlaneSelectNode") ) as GameObject;
+			GameObject n = NGUITools.AddChild( scrollView.gameObject, (GameObject)Resources.Load("Prefab/Menu/PlaneSelectNode") );
 			n.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
 			n.name = p.airFrameId.ToString("D3");
 			n.GetComponent<SelectPlane>().planeData = p;
