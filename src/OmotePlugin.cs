@@ -80,8 +80,7 @@ public class OmotePlugin : MonoBehaviour
 	
 	public static string getInstallId()
 	{
-		string ret = getJavaClass().CallStatic<string>("getInstallId");
-		return ret;
+		return getJavaClass().CallStatic<string>("getInstallId");
 	}
 	
 	public static void deleteInstallId()
