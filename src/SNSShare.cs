@@ -71,10 +71,7 @@ public partial class SNSShare : MonoBehaviour {
 	}
 
 	private static string lineUrl(string text, string url) {
-		string t = text;
-		string u = url;
-		string str = t + " " + u;
-		return "http://line.me/R/msg/text/?" + str;
+		return "http://line.me/R/msg/text/?" + text + " " + url;
 	}
 
 #if UNITY_ANDROID
@@ -180,10 +177,7 @@ public partial class SNSShare : MonoBehaviour {
 	}
 
 	private static string twitterUrl(string text, string url, string tags) {
-		string t = text;
-		string u = url;
-		string g = tags;
-		return "http://twitter.com/intent/tweet?text=" + t + "&url=" + u + "&hashtags=" + g;
+		return "http://twitter.com/intent/tweet?text=" + text + "&url=" + url + "&hashtags=" + tags;
 	}
 
 #if UNITY_ANDROID
