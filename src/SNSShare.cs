@@ -229,11 +229,11 @@ public partial class SNSShare : MonoBehaviour {
 #endif
 	
 	public void TwitterShare( string text, string url, string tags ) {
-		string[] str = tags.Split(new char[]{ ","[0] }, System.StringSplitOptions.RemoveEmptyEntries);
+		string[] tagList = tags.Split(new char[]{ ","[0] }, System.StringSplitOptions.RemoveEmptyEntries);
 		
 		string Temptext = text + " " + url + " ";
 		
-		foreach( string s in str ){
+		foreach( string s in tagList ){
 			Temptext += "#" + s + " "; 	
 		}
 		
@@ -245,11 +245,11 @@ public partial class SNSShare : MonoBehaviour {
 	}
 
 	public void TwitterShareWithImage( string text, string url, string tags, string filename ) {
-		string[] str = tags.Split(new char[]{ ","[0] }, System.StringSplitOptions.RemoveEmptyEntries);
+		string[] tagList = tags.Split(new char[]{ ","[0] }, System.StringSplitOptions.RemoveEmptyEntries);
 		
 		string Temptext = text + " " + url + " ";
 		
-		foreach( string s in str ){
+		foreach( string s in tagList ){
 			Temptext += "#" + s + " "; 	
 		}
 		
