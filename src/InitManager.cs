@@ -602,132 +602,132 @@ public class InitManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.text))
 		{
 			Debug.Log("GetUserData Ok!: " + www.text);
-			Dictionary<string, object> dictionary = MiniJSON.Json.Deserialize(www.text) as Dictionary<string, object>;
-			IDictionary dictionary2 = (IDictionary)dictionary["user"];
-			if (dictionary2 != null)
+			Dictionary<string, object> response = MiniJSON.Json.Deserialize(www.text) as Dictionary<string, object>;
+			IDictionary user = (IDictionary)response["user"];
+			if (user != null)
 			{
-				string str = (string)dictionary2["nickname"];
-				Debug.Log("s_nickname = " + str);
-				string str2 = (string)dictionary2["display_id"];
-				Debug.Log("s_display_id = " + str2);
-				long num = (long)dictionary2["level"];
-				Debug.Log("s_level = " + num);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setLevel((int)num, true);
-				long num2 = (long)dictionary2["exp"];
-				Debug.Log("s_exp = " + num2);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setExperiencePoint((int)num2);
-				long num3 = (long)dictionary2["gold"];
-				Debug.Log("s_gold = " + num3);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setCoin((int)num3, true);
-				long num4 = (long)dictionary2["airframe"];
-				Debug.Log("s_airframe = " + num4);
-				PlaneManager.PlaneData planeDateAtId = PlaneManager.Instance.getPlaneDateAtId((int)num4);
+				string nickname = (string)user["nickname"];
+				Debug.Log("s_nickname = " + nickname);
+				string displayId = (string)user["display_id"];
+				Debug.Log("s_display_id = " + displayId);
+				long level = (long)user["level"];
+				Debug.Log("s_level = " + level);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setLevel((int)level, true);
+				long exp = (long)user["exp"];
+				Debug.Log("s_exp = " + exp);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setExperiencePoint((int)exp);
+				long gold = (long)user["gold"];
+				Debug.Log("s_gold = " + gold);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setCoin((int)gold, true);
+				long airframe = (long)user["airframe"];
+				Debug.Log("s_airframe = " + airframe);
+				PlaneManager.PlaneData planeDateAtId = PlaneManager.Instance.getPlaneDateAtId((int)airframe);
 				if (planeDateAtId != null)
 				{
-					SingletonMonoBehaviour<ShootUpUserData>.Instance.setAirPlaneType((int)num4);
-					SingletonMonoBehaviour<GameConfigObject>.Instance.planeData.airFrameId = (int)num4;
+					SingletonMonoBehaviour<ShootUpUserData>.Instance.setAirPlaneType((int)airframe);
+					SingletonMonoBehaviour<GameConfigObject>.Instance.planeData.airFrameId = (int)airframe;
 				}
-				long num5 = (long)dictionary2["weapon"];
-				Debug.Log("s_weapon = " + num5);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setBulletLevel((int)num5);
+				long weapon = (long)user["weapon"];
+				Debug.Log("s_weapon = " + weapon);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setBulletLevel((int)weapon);
 			}
-			IDictionary dictionary3 = (IDictionary)dictionary["hitpoint"];
-			if (dictionary3 != null)
+			IDictionary hitpoint = (IDictionary)response["hitpoint"];
+			if (hitpoint != null)
 			{
-				long num7 = (long)dictionary3["hit_point_max"];
-				Debug.Log("s_hit_point_max = " + num7);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setFuelLimit((int)num7);
-				long num6 = (long)dictionary3["hit_point"];
-				Debug.Log("s_hit_point = " + num6);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setFuel((int)num6, true);
-				long num8 = (long)dictionary3["last_recover_time"];
-				Debug.Log("s_last_recover_time = " + num8);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setLastGamePlayTime_msec(num8);
+				long fuelLimit = (long)hitpoint["hit_point_max"];
+				Debug.Log("s_hit_point_max = " + fuelLimit);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setFuelLimit((int)fuelLimit);
+				long fuel = (long)hitpoint["hit_point"];
+				Debug.Log("s_hit_point = " + fuel);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setFuel((int)fuel, true);
+				long lastRecoverTime = (long)hitpoint["last_recover_time"];
+				Debug.Log("s_last_recover_time = " + lastRecoverTime);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setLastGamePlayTime_msec(lastRecoverTime);
 			}
-			IDictionary dictionary4 = (IDictionary)dictionary["record"];
-			if (dictionary4 != null)
+			IDictionary record = (IDictionary)response["record"];
+			if (record != null)
 			{
-				long num9 = (long)dictionary4["gold_record"];
-				Debug.Log("s_gold_record = " + num9);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setMaxCoin((int)num9);
-				long num10 = (long)dictionary4["gold_total"];
-				Debug.Log("s_gold_total = " + num10);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setTotalCoin((int)num10);
-				long num11 = (long)dictionary4["mile_record"];
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setMile_HiScore((int)num11);
-				Debug.Log("s_mile_record = " + num11);
-				long num12 = (long)dictionary4["mile_total"];
-				Debug.Log("s_mile_total = " + num12);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setMile_total((int)num12);
+				long goldRecord = (long)record["gold_record"];
+				Debug.Log("s_gold_record = " + goldRecord);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setMaxCoin((int)goldRecord);
+				long goldTotal = (long)record["gold_total"];
+				Debug.Log("s_gold_total = " + goldTotal);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setTotalCoin((int)goldTotal);
+				long mileRecord = (long)record["mile_record"];
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setMile_HiScore((int)mileRecord);
+				Debug.Log("s_mile_record = " + mileRecord);
+				long mileTotal = (long)record["mile_total"];
+				Debug.Log("s_mile_total = " + mileTotal);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setMile_total((int)mileTotal);
 			}
-			IList list = (IList)dictionary["card"];
-			for (int i = 0; i < list.Count; i++)
+			IList cards = (IList)response["card"];
+			for (int i = 0; i < cards.Count; i++)
 			{
-				long num13 = (long)list[i];
-				Debug.Log("s_cards = " + num13);
-				CardManager.GetInstanse().AddCard((int)num13, false);
+				long cardId = (long)cards[i];
+				Debug.Log("s_cards = " + cardId);
+				CardManager.GetInstanse().AddCard((int)cardId, false);
 			}
 			SingletonMonoBehaviour<ShootUpUserData>.Instance.SaveHaveCards();
-			IList list2 = (IList)dictionary["card_deck"];
-			for (int j = 0; j < list2.Count; j++)
+			IList cardDecks = (IList)response["card_deck"];
+			for (int j = 0; j < cardDecks.Count; j++)
 			{
-				IDictionary dictionary5 = (IDictionary)list2[j];
-				long num14 = (long)dictionary5["card_deck_id"];
-				Debug.Log("s_card_deck_id = " + num14);
-				long num15 = (long)dictionary5["card_type_id1"];
-				Debug.Log("s_card_type_id1 = " + num15);
-				long num16 = (long)dictionary5["card_type_id2"];
-				Debug.Log("s_card_type_id2 = " + num16);
-				long num17 = (long)dictionary5["card_type_id3"];
-				Debug.Log("s_card_type_id3 = " + num17);
-				long num18 = (long)dictionary5["last_use_time"];
-				Debug.Log("s_last_use_time = " + num18);
+				IDictionary cardDeck = (IDictionary)cardDecks[j];
+				long cardDeckId = (long)cardDeck["card_deck_id"];
+				Debug.Log("s_card_deck_id = " + cardDeckId);
+				long cardTypeId1 = (long)cardDeck["card_type_id1"];
+				Debug.Log("s_card_type_id1 = " + cardTypeId1);
+				long cardTypeId2 = (long)cardDeck["card_type_id2"];
+				Debug.Log("s_card_type_id2 = " + cardTypeId2);
+				long cardTypeId3 = (long)cardDeck["card_type_id3"];
+				Debug.Log("s_card_type_id3 = " + cardTypeId3);
+				long lastUseTime = (long)cardDeck["last_use_time"];
+				Debug.Log("s_last_use_time = " + lastUseTime);
 				int[] idArray = new int[]
 				{
-					(int)num15,
-					(int)num16,
-					(int)num17
+					(int)cardTypeId1,
+					(int)cardTypeId2,
+					(int)cardTypeId3
 				};
 				SingletonMonoBehaviour<ShootUpUserData>.Instance.SaveDeck(j, idArray);
 				switch (j)
 				{
 				case 0:
-					SingletonMonoBehaviour<ShootUpUserData>.Instance.SetLastUseTime_Deck0(num18);
+					SingletonMonoBehaviour<ShootUpUserData>.Instance.SetLastUseTime_Deck0(lastUseTime);
 					SingletonMonoBehaviour<ShootUpUserData>.Instance.setIsOpenDeck1(1);
 					break;
 				case 1:
-					SingletonMonoBehaviour<ShootUpUserData>.Instance.SetLastUseTime_Deck1(num18);
+					SingletonMonoBehaviour<ShootUpUserData>.Instance.SetLastUseTime_Deck1(lastUseTime);
 					SingletonMonoBehaviour<ShootUpUserData>.Instance.setIsOpenDeck2(1);
 					break;
 				case 2:
-					SingletonMonoBehaviour<ShootUpUserData>.Instance.SetLastUseTime_Deck2(num18);
+					SingletonMonoBehaviour<ShootUpUserData>.Instance.SetLastUseTime_Deck2(lastUseTime);
 					SingletonMonoBehaviour<ShootUpUserData>.Instance.setIsOpenDeck3(1);
 					break;
 				}
 			}
-			IList list3 = (IList)dictionary["airframe"];
-			for (int k = 0; k < list3.Count; k++)
+			IList airframes = (IList)response["airframe"];
+			for (int k = 0; k < airframes.Count; k++)
 			{
-				long num19 = (long)list3[k];
-				Debug.Log("s_airFrames = " + num19);
-				PlaneManager.GetInstance().AddPlane((int)num19, false);
+				long airframeId = (long)airframes[k];
+				Debug.Log("s_airFrames = " + airframeId);
+				PlaneManager.GetInstance().AddPlane((int)airframeId, false);
 			}
 			SingletonMonoBehaviour<ShootUpUserData>.Instance.SaveHavePlanes();
-			IDictionary dictionary6 = (IDictionary)dictionary["treasurebox"];
-			if (dictionary6 != null)
+			IDictionary treasurebox = (IDictionary)response["treasurebox"];
+			if (treasurebox != null)
 			{
-				long num20 = (long)dictionary6["treasurebox1"];
-				Debug.Log("s_treasurebox1 = " + num20);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setBoxBronze((int)num20);
-				long num21 = (long)dictionary6["treasurebox2"];
-				Debug.Log("s_treasurebox2 = " + num21);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setBoxSilver((int)num21);
-				long num22 = (long)dictionary6["treasurebox3"];
-				Debug.Log("s_treasurebox3 = " + num22);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setBoxGold((int)num22);
-				long num23 = (long)dictionary6["treasurebox4"];
-				Debug.Log("s_treasurebox4 = " + num23);
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setBoxDiamond((int)num23);
+				long boxBronze = (long)treasurebox["treasurebox1"];
+				Debug.Log("s_treasurebox1 = " + boxBronze);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setBoxBronze((int)boxBronze);
+				long boxSilver = (long)treasurebox["treasurebox2"];
+				Debug.Log("s_treasurebox2 = " + boxSilver);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setBoxSilver((int)boxSilver);
+				long boxGold = (long)treasurebox["treasurebox3"];
+				Debug.Log("s_treasurebox3 = " + boxGold);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setBoxGold((int)boxGold);
+				long boxDiamond = (long)treasurebox["treasurebox4"];
+				Debug.Log("s_treasurebox4 = " + boxDiamond);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setBoxDiamond((int)boxDiamond);
 			}
 			this.isUUIDCreateStates = 1;
 			this.isConnection = false;
