@@ -480,19 +480,19 @@ public class InitManager : MonoBehaviour
 			}
 			if (dictionary.ContainsKey("master_version"))
 			{
-				IDictionary dictionary2 = (IDictionary)dictionary["master_version"];
-				long num = (long)dictionary2["weapon"];
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setWeaponMasterVersion((int)num);
-				Debug.Log("weapon_master_version : " + num);
-				long num2 = (long)dictionary2["card"];
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setCardMasterVersion((int)num2);
-				Debug.Log("card_master_version : " + num2);
-				long num3 = (long)dictionary2["airframe"];
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setAirFrameMasterVersion((int)num3);
-				Debug.Log("airframe_master_version : " + num3);
-				long num4 = (long)dictionary2["userlevel"];
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setExpMasterVersion((int)num4);
-				Debug.Log("userlevel_master_version : " + num4);
+				IDictionary masterVersion = (IDictionary)dictionary["master_version"];
+				long weaponMasterVersion = (long)masterVersion["weapon"];
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setWeaponMasterVersion((int)weaponMasterVersion);
+				Debug.Log("weapon_master_version : " + weaponMasterVersion);
+				long cardMasterVersion = (long)masterVersion["card"];
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setCardMasterVersion((int)cardMasterVersion);
+				Debug.Log("card_master_version : " + cardMasterVersion);
+				long airFrameMasterVersion = (long)masterVersion["airframe"];
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setAirFrameMasterVersion((int)airFrameMasterVersion);
+				Debug.Log("airframe_master_version : " + airFrameMasterVersion);
+				long expMasterVersion = (long)masterVersion["userlevel"];
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setExpMasterVersion((int)expMasterVersion);
+				Debug.Log("userlevel_master_version : " + expMasterVersion);
 			}
 			this.isUUIDCreateStates = 1;
 			this.isConnection = false;
@@ -538,33 +538,33 @@ public class InitManager : MonoBehaviour
 			}
 			if (dictionary.ContainsKey("master_version"))
 			{
-				IDictionary dictionary2 = (IDictionary)dictionary["master_version"];
-				long num = (long)dictionary2["weapon"];
-				Debug.Log("weapon_master_version : " + num);
-				if (SingletonMonoBehaviour<ShootUpUserData>.Instance.getWeaponMasterVersion() < (int)num)
+				IDictionary masterVersion = (IDictionary)dictionary["master_version"];
+				long weaponMasterVersion = (long)masterVersion["weapon"];
+				Debug.Log("weapon_master_version : " + weaponMasterVersion);
+				if (SingletonMonoBehaviour<ShootUpUserData>.Instance.getWeaponMasterVersion() < (int)weaponMasterVersion)
 				{
-					SingletonMonoBehaviour<ShootUpUserData>.Instance.setWeaponMasterVersion((int)num);
+					SingletonMonoBehaviour<ShootUpUserData>.Instance.setWeaponMasterVersion((int)weaponMasterVersion);
 					this.isNewVer_WeaponMaster = true;
 				}
-				long num2 = (long)dictionary2["card"];
-				Debug.Log("card_master_version : " + num2);
-				if (SingletonMonoBehaviour<ShootUpUserData>.Instance.getCardMasterVersion() < (int)num2)
+				long cardMasterVersion = (long)masterVersion["card"];
+				Debug.Log("card_master_version : " + cardMasterVersion);
+				if (SingletonMonoBehaviour<ShootUpUserData>.Instance.getCardMasterVersion() < (int)cardMasterVersion)
 				{
-					SingletonMonoBehaviour<ShootUpUserData>.Instance.setCardMasterVersion((int)num2);
+					SingletonMonoBehaviour<ShootUpUserData>.Instance.setCardMasterVersion((int)cardMasterVersion);
 					this.isNewVer_CardMaster = true;
 				}
-				long num3 = (long)dictionary2["airframe"];
-				Debug.Log("airframe_master_version : " + num3);
-				if (SingletonMonoBehaviour<ShootUpUserData>.Instance.getAirFrameMasterVersion() < (int)num3)
+				long airFrameMasterVersion = (long)masterVersion["airframe"];
+				Debug.Log("airframe_master_version : " + airFrameMasterVersion);
+				if (SingletonMonoBehaviour<ShootUpUserData>.Instance.getAirFrameMasterVersion() < (int)airFrameMasterVersion)
 				{
-					SingletonMonoBehaviour<ShootUpUserData>.Instance.setAirFrameMasterVersion((int)num3);
+					SingletonMonoBehaviour<ShootUpUserData>.Instance.setAirFrameMasterVersion((int)airFrameMasterVersion);
 					this.isNewVer_AirFrameMaster = true;
 				}
-				long num4 = (long)dictionary2["userlevel"];
-				Debug.Log("userlevel_master_version : " + num4);
-				if (SingletonMonoBehaviour<ShootUpUserData>.Instance.getExpMasterVersion() < (int)num4)
+				long expMasterVersion = (long)masterVersion["userlevel"];
+				Debug.Log("userlevel_master_version : " + expMasterVersion);
+				if (SingletonMonoBehaviour<ShootUpUserData>.Instance.getExpMasterVersion() < (int)expMasterVersion)
 				{
-					SingletonMonoBehaviour<ShootUpUserData>.Instance.setExpMasterVersion((int)num4);
+					SingletonMonoBehaviour<ShootUpUserData>.Instance.setExpMasterVersion((int)expMasterVersion);
 					this.isNewVer_ExpMaster = true;
 				}
 			}
