@@ -751,10 +751,10 @@ public class InitManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.text))
 		{
 			Debug.Log("WWW Ok!: " + www);
-			string contents = "cardMaster.json";
-			string text = EncryptionUtil.DesEncryption_string(www.text, EncryptionUtil.Seckey(), EncryptionUtil.Ivkey());
-			string path = string.Format("{0}/{1}", Application.persistentDataPath, contents);
-			ShootUpAccessUtil.ToFile(path, text);
+			string fileName = "cardMaster.json";
+			string encrypted = EncryptionUtil.DesEncryption_string(www.text, EncryptionUtil.Seckey(), EncryptionUtil.Ivkey());
+			string path = string.Format("{0}/{1}", Application.persistentDataPath, fileName);
+			ShootUpAccessUtil.ToFile(path, encrypted);
 			this.isUUIDCreateStates = 1;
 			this.isConnection = false;
 		}
@@ -778,10 +778,10 @@ public class InitManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.text))
 		{
 			Debug.Log("WWW Ok!: " + www.text);
-			string contents = "weaponMaster.json";
-			string text = EncryptionUtil.DesEncryption_string(www.text, EncryptionUtil.Seckey(), EncryptionUtil.Ivkey());
-			string path = string.Format("{0}/{1}", Application.persistentDataPath, contents);
-			ShootUpAccessUtil.ToFile(path, text);
+			string fileName = "weaponMaster.json";
+			string encrypted = EncryptionUtil.DesEncryption_string(www.text, EncryptionUtil.Seckey(), EncryptionUtil.Ivkey());
+			string path = string.Format("{0}/{1}", Application.persistentDataPath, fileName);
+			ShootUpAccessUtil.ToFile(path, encrypted);
 			this.isUUIDCreateStates = 1;
 			this.isConnection = false;
 		}
@@ -812,10 +812,10 @@ public class InitManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.text))
 		{
 			Debug.Log("WWW Ok!: " + www.text);
-			string contents = "userExpMaster.json";
-			string text = EncryptionUtil.DesEncryption_string(www.text, EncryptionUtil.Seckey(), EncryptionUtil.Ivkey());
-			string path = string.Format("{0}/{1}", Application.persistentDataPath, contents);
-			ShootUpAccessUtil.ToFile(path, text);
+			string fileName = "userExpMaster.json";
+			string encrypted = EncryptionUtil.DesEncryption_string(www.text, EncryptionUtil.Seckey(), EncryptionUtil.Ivkey());
+			string path = string.Format("{0}/{1}", Application.persistentDataPath, fileName);
+			ShootUpAccessUtil.ToFile(path, encrypted);
 			this.isUUIDCreateStates = 1;
 			this.isConnection = false;
 		}
@@ -846,10 +846,10 @@ public class InitManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.text))
 		{
 			Debug.Log("WWW Ok!: " + www.text);
-			string contents = "airFrameMaster.json";
-			string text = EncryptionUtil.DesEncryption_string(www.text, EncryptionUtil.Seckey(), EncryptionUtil.Ivkey());
-			string path = string.Format("{0}/{1}", Application.persistentDataPath, contents);
-			ShootUpAccessUtil.ToFile(path, text);
+			string fileName = "airFrameMaster.json";
+			string encrypted = EncryptionUtil.DesEncryption_string(www.text, EncryptionUtil.Seckey(), EncryptionUtil.Ivkey());
+			string path = string.Format("{0}/{1}", Application.persistentDataPath, fileName);
+			ShootUpAccessUtil.ToFile(path, encrypted);
 			this.isUUIDCreateStates = 1;
 			this.isConnection = false;
 		}
