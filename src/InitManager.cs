@@ -433,11 +433,11 @@ public class InitManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.text))
 		{
 			Debug.Log("初回display_id取得 Ok!: " + www.text);
-			Dictionary<string, object> dictionary = MiniJSON.Json.Deserialize(www.text) as Dictionary<string, object>;
-			if (dictionary.ContainsKey("display_id"))
+			Dictionary<string, object> response = MiniJSON.Json.Deserialize(www.text) as Dictionary<string, object>;
+			if (response.ContainsKey("display_id"))
 			{
-				SingletonMonoBehaviour<ShootUpUserData>.Instance.setDisplay_id((string)dictionary["display_id"]);
-				Debug.Log("初回display_id : " + (string)dictionary["display_id"]);
+				SingletonMonoBehaviour<ShootUpUserData>.Instance.setDisplay_id((string)response["display_id"]);
+				Debug.Log("初回display_id : " + (string)response["display_id"]);
 			}
 			this.isUUIDCreateStates = 1;
 			this.isConnection = false;
@@ -469,18 +469,18 @@ public class InitManager : MonoBehaviour
 		{
 			Debug.Log("初回登録 Ok!: " + www.text);
 			string str = TextUtils.Unicode2UTF8(www.text);
-			Dictionary<string, object> dictionary = MiniJSON.Json.Deserialize(str) as Dictionary<string, object>;
-			if (dictionary.ContainsKey("nickname"))
+			Dictionary<string, object> response = MiniJSON.Json.Deserialize(str) as Dictionary<string, object>;
+			if (response.ContainsKey("nickname"))
 			{
-				Debug.Log("nickname : " + (string)dictionary["nickname"]);
+				Debug.Log("nickname : " + (string)response["nickname"]);
 			}
-			if (dictionary.ContainsKey("display_id"))
+			if (response.ContainsKey("display_id"))
 			{
-				Debug.Log("display_id : " + (string)dictionary["display_id"]);
+				Debug.Log("display_id : " + (string)response["display_id"]);
 			}
-			if (dictionary.ContainsKey("master_version"))
+			if (response.ContainsKey("master_version"))
 			{
-				IDictionary masterVersion = (IDictionary)dictionary["master_version"];
+				IDictionary masterVersion = (IDictionary)response["master_version"];
 				long weaponMasterVersion = (long)masterVersion["weapon"];
 				SingletonMonoBehaviour<ShootUpUserData>.Instance.setWeaponMasterVersion((int)weaponMasterVersion);
 				Debug.Log("weapon_master_version : " + weaponMasterVersion);
@@ -527,18 +527,18 @@ public class InitManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.text))
 		{
 			Debug.Log("Login Ok!: " + www.text);
-			Dictionary<string, object> dictionary = MiniJSON.Json.Deserialize(www.text) as Dictionary<string, object>;
-			if (dictionary.ContainsKey("login"))
+			Dictionary<string, object> response = MiniJSON.Json.Deserialize(www.text) as Dictionary<string, object>;
+			if (response.ContainsKey("login"))
 			{
-				Debug.Log("login : " + (bool)dictionary["login"]);
+				Debug.Log("login : " + (bool)response["login"]);
 			}
-			if (dictionary.ContainsKey("display_id"))
+			if (response.ContainsKey("display_id"))
 			{
-				Debug.Log("display_id : " + (string)dictionary["display_id"]);
+				Debug.Log("display_id : " + (string)response["display_id"]);
 			}
-			if (dictionary.ContainsKey("master_version"))
+			if (response.ContainsKey("master_version"))
 			{
-				IDictionary masterVersion = (IDictionary)dictionary["master_version"];
+				IDictionary masterVersion = (IDictionary)response["master_version"];
 				long weaponMasterVersion = (long)masterVersion["weapon"];
 				Debug.Log("weapon_master_version : " + weaponMasterVersion);
 				if (SingletonMonoBehaviour<ShootUpUserData>.Instance.getWeaponMasterVersion() < (int)weaponMasterVersion)
