@@ -388,9 +388,7 @@ public class InitManager : MonoBehaviour
 			break;
 		case InitManager.STEP.ERROR:
 			 {
-				GameObject gameObject = base.gameObject;
-				string mes = "ネットワークエラーが発生しました\nネットワークの接続を確認しアプリを再起動してください";
-				MessageWindow messageWindow = MessageWindow.Instantiate(gameObject, mes, false);
+				MessageWindow messageWindow = MessageWindow.Instantiate(base.gameObject, "ネットワークエラーが発生しました\nネットワークの接続を確認しアプリを再起動してください", false);
 				messageWindow.GetComponent<UIPanel>().depth = 102;
 				if (messageWindow != null)
 				{
@@ -424,8 +422,7 @@ public class InitManager : MonoBehaviour
 
 	public string getNewUuid()
 	{
-		Guid guid = Guid.NewGuid();
-		return guid.ToString();
+		return Guid.NewGuid().ToString();
 	}
 
 	public void OnGetUniqueID(WWW www)
@@ -468,8 +465,7 @@ public class InitManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.text))
 		{
 			Debug.Log("初回登録 Ok!: " + www.text);
-			string str = TextUtils.Unicode2UTF8(www.text);
-			Dictionary<string, object> response = MiniJSON.Json.Deserialize(str) as Dictionary<string, object>;
+			Dictionary<string, object> response = MiniJSON.Json.Deserialize(TextUtils.Unicode2UTF8(www.text)) as Dictionary<string, object>;
 			if (response.ContainsKey("nickname"))
 			{
 				Debug.Log("nickname : " + (string)response["nickname"]);
