@@ -50,8 +50,8 @@ public class InitManager : MonoBehaviour
 
 	public float getProgress()
 	{
-		int num = Enum.GetNames(typeof(InitManager.STEP)).Length;
-		return (float)Convert.ToInt32(this.step) / (float)num;
+		int stepCount = Enum.GetNames(typeof(InitManager.STEP)).Length;
+		return (float)Convert.ToInt32(this.step) / (float)stepCount;
 	}
 
 	public void Reset()
