@@ -447,9 +447,9 @@ public class InitManager : MonoBehaviour
 			{
 				while (enumerator.MoveNext())
 				{
-					KeyValuePair<string, string> keyValuePair = enumerator.Current;
-					Debug.Log(keyValuePair.Key.ToString() + " -> " + keyValuePair.Value.ToString());
-					if (keyValuePair.Value.ToString().IndexOf("503") != -1)
+					KeyValuePair<string, string> header = enumerator.Current;
+					Debug.Log(header.Key.ToString() + " -> " + header.Value.ToString());
+					if (header.Value.ToString().IndexOf("503") != -1)
 					{
 						Application.LoadLevel("MaintenanceScene");
 						this.isUUIDCreateStates = 503;
@@ -501,14 +501,14 @@ public class InitManager : MonoBehaviour
 			{
 				while (enumerator.MoveNext())
 				{
-					KeyValuePair<string, string> keyValuePair = enumerator.Current;
-					Debug.Log(keyValuePair.Key.ToString() + " -> " + keyValuePair.Value.ToString());
-					if (keyValuePair.Value.ToString().IndexOf("503") != -1)
+					KeyValuePair<string, string> header = enumerator.Current;
+					Debug.Log(header.Key.ToString() + " -> " + header.Value.ToString());
+					if (header.Value.ToString().IndexOf("503") != -1)
 					{
 						Application.LoadLevel("MaintenanceScene");
 						this.isUUIDCreateStates = 503;
 					}
-					if (keyValuePair.Value.ToString().IndexOf("412") != -1)
+					if (header.Value.ToString().IndexOf("412") != -1)
 					{
 						this.isUUIDCreateStates = 412;
 					}
@@ -575,14 +575,14 @@ public class InitManager : MonoBehaviour
 			{
 				while (enumerator.MoveNext())
 				{
-					KeyValuePair<string, string> keyValuePair = enumerator.Current;
-					Debug.Log(keyValuePair.Key.ToString() + " -> " + keyValuePair.Value.ToString());
-					if (keyValuePair.Value.ToString().IndexOf("503") != -1)
+					KeyValuePair<string, string> header = enumerator.Current;
+					Debug.Log(header.Key.ToString() + " -> " + header.Value.ToString());
+					if (header.Value.ToString().IndexOf("503") != -1)
 					{
 						Application.LoadLevel("MaintenanceScene");
 						this.isUUIDCreateStates = 503;
 					}
-					if (keyValuePair.Value.ToString().IndexOf("412") != -1)
+					if (header.Value.ToString().IndexOf("412") != -1)
 					{
 						this.isUUIDCreateStates = 412;
 					}
@@ -789,9 +789,9 @@ public class InitManager : MonoBehaviour
 			{
 				while (enumerator.MoveNext())
 				{
-					KeyValuePair<string, string> keyValuePair = enumerator.Current;
-					Debug.Log(keyValuePair.Key.ToString() + " -> " + keyValuePair.Value.ToString());
-					if (keyValuePair.Value.ToString().IndexOf("503") != -1)
+					KeyValuePair<string, string> header = enumerator.Current;
+					Debug.Log(header.Key.ToString() + " -> " + header.Value.ToString());
+					if (header.Value.ToString().IndexOf("503") != -1)
 					{
 						Application.LoadLevel("MaintenanceScene");
 						this.isUUIDCreateStates = 503;
@@ -823,9 +823,9 @@ public class InitManager : MonoBehaviour
 			{
 				while (enumerator.MoveNext())
 				{
-					KeyValuePair<string, string> keyValuePair = enumerator.Current;
-					Debug.Log(keyValuePair.Key.ToString() + " -> " + keyValuePair.Value.ToString());
-					if (keyValuePair.Value.ToString().IndexOf("503") != -1)
+					KeyValuePair<string, string> header = enumerator.Current;
+					Debug.Log(header.Key.ToString() + " -> " + header.Value.ToString());
+					if (header.Value.ToString().IndexOf("503") != -1)
 					{
 						Application.LoadLevel("MaintenanceScene");
 						this.isUUIDCreateStates = 503;
@@ -857,9 +857,9 @@ public class InitManager : MonoBehaviour
 			{
 				while (enumerator.MoveNext())
 				{
-					KeyValuePair<string, string> keyValuePair = enumerator.Current;
-					Debug.Log(keyValuePair.Key.ToString() + " -> " + keyValuePair.Value.ToString());
-					if (keyValuePair.Value.ToString().IndexOf("503") != -1)
+					KeyValuePair<string, string> header = enumerator.Current;
+					Debug.Log(header.Key.ToString() + " -> " + header.Value.ToString());
+					if (header.Value.ToString().IndexOf("503") != -1)
 					{
 						Application.LoadLevel("MaintenanceScene");
 						this.isUUIDCreateStates = 503;
