@@ -1,4 +1,4 @@
-// The game's own ConnectionUtil, missing from src/ until now: the headers and forms sent to the game server.
+// The game's own ConnectionUtil: the headers and forms sent to the game server.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

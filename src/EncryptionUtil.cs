@@ -1,4 +1,4 @@
-// The game's own EncryptionUtil, missing from src/ until now: DES of the saved values and master files.
+// The game's own EncryptionUtil: DES of the saved values and master files.
 using System;
 using System.Security.Cryptography;
 using System.Text;

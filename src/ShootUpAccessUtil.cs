@@ -1,4 +1,4 @@
-// The game's own ShootUpAccessUtil, missing from src/ until now: server requests and loading the saved master files.
+// The game's own ShootUpAccessUtil: server requests and loading the saved master files.
 using System;
 using System.Collections;
 using System.Collections.Generic;
