@@ -35,9 +35,9 @@ public class fitScreen : MonoBehaviour {
 	void Update () {
 		// Example: on a 1080x1920 screen, 1920*800/(1080*1280) is about 1.11, so manualHeight
 		// becomes about 1422. A screen taller than 800:1280 gives a larger value.
-		float hoge = ((float)Screen.height * (float)manualWidth) / ((float)Screen.width * (float)manualHeight);
+		float heightScale = ((float)Screen.height * (float)manualWidth) / ((float)Screen.width * (float)manualHeight);
 		if(uiRoot){
-			uiRoot.manualHeight = (int)(manualHeight * hoge);
+			uiRoot.manualHeight = (int)(manualHeight * heightScale);
 		}
 	}
 }
