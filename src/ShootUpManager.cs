@@ -824,40 +824,40 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 	{
 		// 弾
 		if (LabelBulletHeader != null) {
-			UILabel text2 = LabelBulletHeader.GetComponent ("UILabel") as UILabel;
-			if( text2 != null )
-				text2.text = numOfLoadedBullets.ToString();
+			UILabel bulletHeaderLabel = LabelBulletHeader.GetComponent ("UILabel") as UILabel;
+			if( bulletHeaderLabel != null )
+				bulletHeaderLabel.text = numOfLoadedBullets.ToString();
 		}
 
 
 		if (LabelDistanceHeader != null) {
-			UILabel text3 = LabelDistanceHeader.GetComponent ("UILabel") as UILabel;
-			if( text3 != null )
-				text3.text = getNowMile().ToString();
+			UILabel distanceHeaderLabel = LabelDistanceHeader.GetComponent ("UILabel") as UILabel;
+			if( distanceHeaderLabel != null )
+				distanceHeaderLabel.text = getNowMile().ToString();
 		}
 
 		if (LabelBulletFooter != null) {
-			UILabel text4 = LabelBulletFooter.GetComponent ("UILabel") as UILabel;
-			if( text4 != null )
-				text4.text = numOfLoadedBullets.ToString();
+			UILabel bulletFooterLabel = LabelBulletFooter.GetComponent ("UILabel") as UILabel;
+			if( bulletFooterLabel != null )
+				bulletFooterLabel.text = numOfLoadedBullets.ToString();
 		}
 
 		if (LabelDistanceFooter != null) {
-			UILabel text5 = LabelDistanceFooter.GetComponent ("UILabel") as UILabel;
-			if( text5 != null )
-				text5.text = getNowMile().ToString();
+			UILabel distanceFooterLabel = LabelDistanceFooter.GetComponent ("UILabel") as UILabel;
+			if( distanceFooterLabel != null )
+				distanceFooterLabel.text = getNowMile().ToString();
 		}
 
 		if (LabelNowMissionBlockHeader != null) {
-			UILabel text6 = LabelNowMissionBlockHeader.GetComponent ("UILabel") as UILabel;
-			if( text6 != null )
-				text6.text = SingletonMonoBehaviour<GameConfigObject>.Instance.missionBlockCount.ToString();
+			UILabel nowMissionBlockHeaderLabel = LabelNowMissionBlockHeader.GetComponent ("UILabel") as UILabel;
+			if( nowMissionBlockHeaderLabel != null )
+				nowMissionBlockHeaderLabel.text = SingletonMonoBehaviour<GameConfigObject>.Instance.missionBlockCount.ToString();
 		}
 
 		if (LabelNowMissionBlockFooter != null) {
-			UILabel text7 = LabelNowMissionBlockFooter.GetComponent ("UILabel") as UILabel;
-			if( text7 != null )
-				text7.text = SingletonMonoBehaviour<GameConfigObject>.Instance.missionBlockCount.ToString();
+			UILabel nowMissionBlockFooterLabel = LabelNowMissionBlockFooter.GetComponent ("UILabel") as UILabel;
+			if( nowMissionBlockFooterLabel != null )
+				nowMissionBlockFooterLabel.text = SingletonMonoBehaviour<GameConfigObject>.Instance.missionBlockCount.ToString();
 		}
 
 	}
