@@ -899,12 +899,12 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 		if (cardCenterFooter != null && cardRightFooter != null && LabelTitleMissionSprite != null) {
 			// The guard checks cardCenterFooter and cardRightFooter, but the sprites dereferenced
 			// are missionOrderSpriteHeader and missiomOrderSpriteFooter.
-			UITexture ret1 = missionOrderSpriteHeader.GetComponent ("UITexture") as UITexture;
-			UITexture ret2 = missiomOrderSpriteFooter.GetComponent ("UITexture") as UITexture;
-			UITexture ret3 = LabelTitleMissionSprite.GetComponent ("UITexture") as UITexture;
-			ret1.gameObject.GetComponent<UITexture>().mainTexture = Resources.Load<Texture> ("Sprite/block_hex_" + SingletonMonoBehaviour<GameConfigObject>.Instance.missionData.blockType);
-			ret2.gameObject.GetComponent<UITexture>().mainTexture = Resources.Load<Texture> ("Sprite/block_hex_" + SingletonMonoBehaviour<GameConfigObject>.Instance.missionData.blockType);
-			ret3.gameObject.GetComponent<UITexture>().mainTexture = Resources.Load<Texture> ("Sprite/block_hex_" + SingletonMonoBehaviour<GameConfigObject>.Instance.missionData.blockType);
+			UITexture missionOrderHeaderTexture = missionOrderSpriteHeader.GetComponent ("UITexture") as UITexture;
+			UITexture missionOrderFooterTexture = missiomOrderSpriteFooter.GetComponent ("UITexture") as UITexture;
+			UITexture titleMissionTexture = LabelTitleMissionSprite.GetComponent ("UITexture") as UITexture;
+			missionOrderHeaderTexture.gameObject.GetComponent<UITexture>().mainTexture = Resources.Load<Texture> ("Sprite/block_hex_" + SingletonMonoBehaviour<GameConfigObject>.Instance.missionData.blockType);
+			missionOrderFooterTexture.gameObject.GetComponent<UITexture>().mainTexture = Resources.Load<Texture> ("Sprite/block_hex_" + SingletonMonoBehaviour<GameConfigObject>.Instance.missionData.blockType);
+			titleMissionTexture.gameObject.GetComponent<UITexture>().mainTexture = Resources.Load<Texture> ("Sprite/block_hex_" + SingletonMonoBehaviour<GameConfigObject>.Instance.missionData.blockType);
 		}
 
 	}
@@ -945,19 +945,19 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 
 	private void CardLabel()
 	{
-		UITexture ret1 = cardLeftFooter.GetComponent ("UITexture") as UITexture;
-		UITexture ret2 = cardCenterFooter.GetComponent ("UITexture") as UITexture;
-		UITexture ret3 = cardRightFooter.GetComponent ("UITexture") as UITexture;
+		UITexture cardLeftTexture = cardLeftFooter.GetComponent ("UITexture") as UITexture;
+		UITexture cardCenterTexture = cardCenterFooter.GetComponent ("UITexture") as UITexture;
+		UITexture cardRightTexture = cardRightFooter.GetComponent ("UITexture") as UITexture;
 		// An empty slot passes card id 0, which has no icon, so the header keeps its old one.
 		header.ChangeCardIcon (CardManager.GetInstanse ().setCards [0] != null ? CardManager.GetInstanse ().setCards [0].cardid : 0, CardManager.GetInstanse ().setCards [1] != null ? CardManager.GetInstanse ().setCards [1].cardid : 0, CardManager.GetInstanse ().setCards [2] != null ? CardManager.GetInstanse ().setCards [2].cardid : 0);
 		if (CardManager.GetInstanse ().setCards [0] != null) {
-			ret1.mainTexture = Resources.Load<Texture> ("AssetsBundle/card_icon/" + CardManager.GetInstanse ().setCards [0].cardid);
+			cardLeftTexture.mainTexture = Resources.Load<Texture> ("AssetsBundle/card_icon/" + CardManager.GetInstanse ().setCards [0].cardid);
 		}
 		if (CardManager.GetInstanse ().setCards [1] != null) {
-			ret2.mainTexture = Resources.Load<Texture> ("AssetsBundle/card_icon/" + CardManager.GetInstanse ().setCards [1].cardid);
+			cardCenterTexture.mainTexture = Resources.Load<Texture> ("AssetsBundle/card_icon/" + CardManager.GetInstanse ().setCards [1].cardid);
 		}
 		if (CardManager.GetInstanse ().setCards [2] != null) {
-			ret3.mainTexture = Resources.Load<Texture> ("AssetsBundle/card_icon/" + CardManager.GetInstanse ().setCards [2].cardid);
+			cardRightTexture.mainTexture = Resources.Load<Texture> ("AssetsBundle/card_icon/" + CardManager.GetInstanse ().setCards [2].cardid);
 		}
 	}
 
