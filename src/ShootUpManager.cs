@@ -579,19 +579,19 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 
 	private Block CreateBlock(int x, int y)
 	{
-		GameObject obj = (GameObject)Instantiate (Resources.Load ("Prefab/Block"));
+		GameObject blockObject = (GameObject)Instantiate (Resources.Load ("Prefab/Block"));
 		// isReCreate parents new blocks to this manager instead of the scrolling node, so those
 		// blocks do not move with the scroll.
 		if (isReCreate) {
-			obj.transform.parent = this.transform;
+			blockObject.transform.parent = this.transform;
 		} else {
-			obj.transform.parent = blockNode.transform;
+			blockObject.transform.parent = blockNode.transform;
 		}
 
-		obj.transform.localPosition = _BlockPos (x, y);
-		obj.transform.name = "(" + x + "," + y + ")";
+		blockObject.transform.localPosition = _BlockPos (x, y);
+		blockObject.transform.name = "(" + x + "," + y + ")";
 
-		Block block = obj.GetComponent<Block> ();
+		Block block = blockObject.GetComponent<Block> ();
 		block.blockPosition = new Vector2 (x, y);
 
 		// Only row 0 is created visible. Higher rows are hidden until they are revealed.
