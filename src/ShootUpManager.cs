@@ -530,24 +530,24 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 				for (int i = 0; i < blockList.Count; i++) {
 					// A map shorter than the block list leaves the extra blocks untouched.
 					if (i < mapData.Count) {
-						Block tmpBlockPosition = blockList [i];
-						tmpBlockPosition.initBlock ();
-						tmpBlockPosition.setHide (true);
-						tmpBlockPosition.removeExtendObject ();
+						Block block = blockList [i];
+						block.initBlock ();
+						block.setHide (true);
+						block.removeExtendObject ();
 						int retType = mapDataManager.getLotNumber (mapData [i], tempAcaquire);
 						// At the very start, row 0 is forced empty so the player has a free cell
 						// to stand on.
-						if (isStart && (int)tmpBlockPosition.blockPosition.y == 0) {
-							tmpBlockPosition.SetBlockType (0);
+						if (isStart && (int)block.blockPosition.y == 0) {
+							block.SetBlockType (0);
 						} else {
-							tmpBlockPosition.SetBlockType (retType);
+							block.SetBlockType (retType);
 						}
 						// Only the row whose absolute y is 0 is forced visible. All other rows
 						// take the isHide argument.
-						if ((int)tmpBlockPosition.blockPosition.y + NowBlockMinPoint != 0) {
-							tmpBlockPosition.setHide (isHide);
+						if ((int)block.blockPosition.y + NowBlockMinPoint != 0) {
+							block.setHide (isHide);
 						} else {
-							tmpBlockPosition.setHide (false);
+							block.setHide (false);
 						}
 					}
 				}
