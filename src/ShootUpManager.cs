@@ -686,7 +686,7 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 
 	public int nowUnderPoint()
 	{
-		return (int)NowBlockMinPoint;
+		return NowBlockMinPoint;
 	}
 
 
