@@ -28,7 +28,7 @@ public class DropItem : MonoBehaviour
 				this.moveItemWithMagnet ();
 			} else {
 				//マグネット状態じゃないとき
-				if (SingletonMonoBehaviour<ShootUpManager>.Instance.isPlayerPowerUp (60)) {
+				if (SingletonMonoBehaviour<ShootUpManager>.Instance.isPlayerPowerUp (ShootUpManager.POWERUP_MAGNET_ID)) {
 					if (Vector2.Distance (SingletonMonoBehaviour<ShootUpManager>.Instance.player.transform.position, this.gameObject.transform.position) < 5) {
 						//マグネットON
 						this.magnet = true;

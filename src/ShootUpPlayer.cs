@@ -29,7 +29,7 @@ public class PowerUpItem{
 		Debug.Log("Power UP ID:" + id);
 		this.id = id;
 		switch(this.id){
-		    case 60:
+		    case ShootUpManager.POWERUP_MAGNET_ID:
 		    	maxTime = MAXTIME_MAGNET;
 				ShootUpManager.Instance.powerUpMagnet = true;
 				if(!infinity){
@@ -93,7 +93,7 @@ public class PowerUpItem{
 	
 	public void endPowerUp(){
 		switch(id){
-	    case 60:
+	    case ShootUpManager.POWERUP_MAGNET_ID:
 			ShootUpManager.Instance.powerUpMagnet = false;
 			break;
 	    case (int)UseItemType.JUMP_5:
