@@ -413,7 +413,7 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 				if ((int)nearBlockPos.x != -1) {
 					// Type 0 seems to be an empty cell the player can stand on. For any other type
 					// the player moves next to the block and then shoots it.
-					if (block.BlockType != 0) {
+					if (block.BlockType != BlockType.NORMAL) {
 						player.GetComponent<ShootUpPlayer> ().target = getBlockAbsPoint( nearBlockPos );
 						player.GetComponent<ShootUpPlayer> ().StartMoveing (player.GetComponent<ShootUpPlayer> ().target);
 						player.GetComponent<ShootUpPlayer> ().isLinearMove = false;
@@ -430,7 +430,7 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 			Vector2 position = Input.mousePosition;
 			Vector2 position2d = (Vector2)Camera.main.ScreenToWorldPoint (position);
 			Block block  = GetTapBlock( position2d );
-			if (block != null && block.isHide == false && block.BlockType == 0) {
+			if (block != null && block.isHide == false && block.BlockType == BlockType.NORMAL) {
 				player.GetComponent<ShootUpPlayer> ().target = getBlockAbsPoint( block.blockPosition );
 				player.GetComponent<ShootUpPlayer> ().StartMoveing (player.GetComponent<ShootUpPlayer> ().target);
 				player.GetComponent<ShootUpPlayer> ().isLinearMove = true;
@@ -538,7 +538,7 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 						// At the very start, row 0 is forced empty so the player has a free cell
 						// to stand on.
 						if (isStart && (int)block.blockPosition.y == 0) {
-							block.SetBlockType (0);
+							block.SetBlockType (BlockType.NORMAL);
 						} else {
 							block.SetBlockType (retType);
 						}
@@ -573,7 +573,7 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 
 	private void InitBlock(Block bl, bool isSpace = false)
 	{
-		bl.SetBlockType (isSpace ? 0 : Random.Range(0,5));
+		bl.SetBlockType (isSpace ? BlockType.NORMAL : Random.Range(0,5));
 	}
 
 
@@ -629,7 +629,7 @@ public class ShootUpManager : SingletonMonoBehaviour<ShootUpManager> {
 					if (j + SingletonMonoBehaviour<GameConfigObject>.Instance.blockLength * i >= SingletonMonoBehaviour<GameConfigObject>.Instance.blockLength) {
 						tmpBlocks.Add (tmp_bl);
 					} else {
-						tmp_bl.SetBlockType (j + SingletonMonoBehaviour<GameConfigObject>.Instance.blockLength * i < SingletonMonoBehaviour<GameConfigObject>.Instance.blockLength -2 ? 0 : 31);
+						tmp_bl.SetBlockType (j + SingletonMonoBehaviour<GameConfigObject>.Instance.blockLength * i < SingletonMonoBehaviour<GameConfigObject>.Instance.blockLength -2 ? BlockType.NORMAL : 31);
 						tmp_bl.setHide (j + SingletonMonoBehaviour<GameConfigObject>.Instance.blockLength * i > SingletonMonoBehaviour<GameConfigObject>.Instance.blockLength -2  ? true : false);
 					}
 
