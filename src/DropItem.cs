@@ -50,9 +50,9 @@ public class DropItem : MonoBehaviour
 	{
 		// Not normalised: each frame the item covers 4 × deltaTime of the remaining gap, so it
 		// moves fast when far away and slows as it gets close.
-		Vector2 normDirection = SingletonMonoBehaviour<ShootUpManager>.Instance.player.transform.position - this.gameObject.transform.position;
+		Vector2 toPlayer = SingletonMonoBehaviour<ShootUpManager>.Instance.player.transform.position - this.gameObject.transform.position;
 		float time = Time.deltaTime * 4;
-		this.gameObject.transform.position += new Vector3 (normDirection.x * time , normDirection.y * time , 0);
+		this.gameObject.transform.position += new Vector3 (toPlayer.x * time , toPlayer.y * time , 0);
 	}
 
 	public void GetDrop ()
