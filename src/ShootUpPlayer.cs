@@ -493,12 +493,12 @@ public class ShootUpPlayer : MonoBehaviour
 			
 			Debug.Log("straightCount=" + straightCnt);
 			
-			// straight is true only on the first segment of a move, because moveCount still equals
+			// isFirstSegment is true only on the first segment of a move, because moveCount still equals
 			// the full path length then.
-			bool straight = moveCount == rootNodes.Count;
-			// abb is true when this segment runs to the end of the path, so the ease picks an in,
+			bool isFirstSegment = moveCount == rootNodes.Count;
+			// isLastSegment is true when this segment runs to the end of the path, so the ease picks an in,
 			// an out or an in-out curve depending on where the segment sits.
-			bool abb = straightCnt == rootNodes.Count;
+			bool isLastSegment = straightCnt == rootNodes.Count;
 			
 			iTween.RotateTo(gameObject, iTween.Hash(
 				"z", rotAngle * 180 / Mathf.PI - 90,
@@ -508,8 +508,8 @@ public class ShootUpPlayer : MonoBehaviour
 			
 			float aniTime = 0;
 			if(!isLinearMove){
-				if(straight){
-					if(abb){
+				if(isFirstSegment){
+					if(isLastSegment){
 						// For example, a 3-cell run that is both the first and last segment takes
 						// 0.05 × 2.25 × 3 ≈ 0.34 s.
 						aniTime = (fillTimeAvg * 2.25f) * straightCnt;
@@ -533,7 +533,7 @@ public class ShootUpPlayer : MonoBehaviour
 						));
 					}
 				}else{
-					if(abb){
+					if(isLastSegment){
 						aniTime = fillTimeAvg * 2 * straightCnt;
 						iTween.MoveTo(gameObject, iTween.Hash(
 							"x", nextFillPos.x,
@@ -556,7 +556,7 @@ public class ShootUpPlayer : MonoBehaviour
 					}
 				}
 			}else{
-				if(abb){
+				if(isLastSegment){
 					aniTime = fillTimeAvg * straightCnt;
 					iTween.MoveTo(gameObject, iTween.Hash(
 						"x", nextFillPos.x,
