@@ -152,7 +152,7 @@ public class GameResult : SingletonMonoBehaviour<GameResult> {
 	IEnumerator Start () {
 
 		// 飛行機テクスチャの初期化
-		nowPlane.mainTexture = (Texture)PlaneManager.LoadPlaneSprite( ShootUpUserData.Instance.getAirPlaneType() ).texture;
+		nowPlane.mainTexture = PlaneManager.LoadPlaneSprite( ShootUpUserData.Instance.getAirPlaneType() ).texture;
 
 		// Soundが無ければ作る
 		if ( !SoundManager.Instance ) {

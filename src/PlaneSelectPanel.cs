@@ -112,7 +112,7 @@ public class PlaneSelectPanel : SingletonMonoBehaviour<PlaneSelectPanel> {
 			n.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
 			n.name = p.airFrameId.ToString("D3");
 			n.GetComponent<SelectPlane>().planeData = p;
-			n.GetComponent<UITexture>().mainTexture = (Texture)PlaneManager.LoadPlaneSprite( p.airFrameId ).texture;
+			n.GetComponent<UITexture>().mainTexture = PlaneManager.LoadPlaneSprite( p.airFrameId ).texture;
 			
 			planeDic.Add(p.airFrameId, n);	
 			if( p.airFrameId == nowSelectPlane.airFrameId ){
@@ -124,7 +124,7 @@ public class PlaneSelectPanel : SingletonMonoBehaviour<PlaneSelectPanel> {
 		}
 		scrollView.ResetPosition();
 		gridView.Reposition();
-		nowPlaneTexture.mainTexture = (Texture)PlaneManager.LoadPlaneSprite( nowSelectPlane.airFrameId ).texture;
+		nowPlaneTexture.mainTexture = PlaneManager.LoadPlaneSprite( nowSelectPlane.airFrameId ).texture;
 		nowPlaneNameLabel.text = PlaneManager.GetInstance().getPlaneDateAtId( nowSelectPlane.airFrameId ).airFrameName;
 		nowPlaneTextLabel.text = PlaneManager.GetInstance().getPlaneDateAtId( nowSelectPlane.airFrameId ).airFrameText;
 		nowPlaneEffectLabel.text = PlaneManager.GetInstance().getPlaneDateAtId( nowSelectPlane.airFrameId ).effectText;
@@ -203,13 +203,13 @@ public class PlaneSelectPanel : SingletonMonoBehaviour<PlaneSelectPanel> {
 	
 	public void ChangePlane( PlaneSelectId select ){
 		nowSelectPlane = select.data;
-		nowPlaneTexture.mainTexture = (Texture)PlaneManager.LoadPlaneSprite( nowSelectPlane.airFrameId ).texture;
+		nowPlaneTexture.mainTexture = PlaneManager.LoadPlaneSprite( nowSelectPlane.airFrameId ).texture;
 		nowPlaneNameLabel.text = nowSelectPlane.airFrameName;
 	}
 	
 	public void ChangePlaneData( PlaneManager.PlaneData select ){
 		nowSelectPlane = select;
-		nowPlaneTexture.mainTexture = (Texture)PlaneManager.LoadPlaneSprite( nowSelectPlane.airFrameId ).texture;
+		nowPlaneTexture.mainTexture = PlaneManager.LoadPlaneSprite( nowSelectPlane.airFrameId ).texture;
 		nowPlaneNameLabel.text = nowSelectPlane.airFrameName;
 		nowPlaneTextLabel.text = nowSelectPlane.airFrameText;
 		nowPlaneEffectLabel.text = nowSelectPlane.effectText;
