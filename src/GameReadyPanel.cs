@@ -459,6 +459,6 @@ public class GameReadyPanel : SingletonMonoBehaviour<GameReadyPanel>
     {
         // The cost grows by 5 for each shuffle, with another 5 every fourth: counts 0..4 cost 5,
         // 10, 15, 20, 30.
-        return (ShaffleCount / 4 + 1) * 5 + (ShaffleCount * 5);
+        return (ShaffleCount / 4 + 1) * SHUFFLE_COST + (ShaffleCount * SHUFFLE_COST);
     }
 }
