@@ -10,9 +10,6 @@ public class CardListPanel : MonoBehaviour
     public GameObject sortLevelButton;
     public GameObject sortIDButton;
 
-    private static System.Comparison<CardManager.CardData> cq;
-    private static System.Comparison<CardManager.CardData> cs;
-    private static System.Comparison<CardManager.CardData> ct;
     private List<CardManager.CardData> tmp_haveCards = new List<CardManager.CardData>();
 
     // Use this for initialization
