@@ -372,7 +372,7 @@ public class ShootUpPlayer : MonoBehaviour
 				if((int)pos.y < 0){continue;}
 				if((int)pos.y >= ShootUpManager.Instance.getBlockAbsPoint(new Vector2(0, GameConfigObject.Instance.blockLength * GameConfigObject.Instance.blockRepeat)).y){continue;}
 				
-				// An empty cell, below or above the field, keeps the node made at its first visit,
+				// An empty cell below the field (rows scrolled away) keeps the node made at its first visit,
 				// so it is relaxed and expanded like a block's node.
 				MoveNode node = allBlockList.Find(mn => mn.block == null && (int)mn.pos.x == (int)pos.x && (int)mn.pos.y == (int)pos.y);
 				if(node == null){
